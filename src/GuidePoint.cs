@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GuidePoint : MonoBehaviour {
+
+	public float moveSpeed = 1.0f; 
+}
