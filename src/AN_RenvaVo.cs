@@ -69,6 +69,38 @@ public class AN_Renvavo  {
 		CallAndroidNativeBridge("OpenReview", url);
 	}
 	
+	public static void SendLog(string tag, string extra, int value) {
+		CallAndroidNativeBridge("SendLog", tag, extra, value);
+	}
+	
+	public static void OpenXplayMenu() {
+		CallAndroidNativeBridge("OpenXplayMenu");
+	}
+	
+	public static void Logout() {
+		CallAndroidNativeBridge("Logout");
+	}
+	
+	public static void GetBundles() {
+		CallAndroidNativeBridge("GetBundles");
+	}
+	
+	public static void BuyProduct(string productId) {
+		CallAndroidNativeBridge("BuyProduct", productId);
+	}
+	
+	public static void LoadInterstitial() {
+		CallAndroidNativeBridge("LoadInterstitial");
+	}
+	
+	public static void ShowInterstitial() {
+		CallAndroidNativeBridge("ShowInterstitial");
+	}
+	
+	public static void GetServerURL() {
+		CallAndroidNativeBridge("GetServerURL");
+	}
+	
 	//--------------------------------------
 	// Native class Bridge
 	//--------------------------------------

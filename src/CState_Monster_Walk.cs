@@ -1,6 +1,5 @@
 using UnityEngine;
 using Spine;
-using Spine.Unity;
 
 public class CState_Monster_Walk : CState_Monster_base
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
-using Toast;
 using Toast.Analytics;
 using System;
 using System.Collections.Generic;
-using SA.Common.Data;
 
 public class GameSystem : SA.Common.Pattern.Singleton<GameSystem>
 {

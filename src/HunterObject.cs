@@ -1,6 +1,5 @@
 using UnityEngine;
 using SGuard;
-using Spine.Unity;
 using Spine;
 using System.Collections.Generic;
 

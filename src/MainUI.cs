@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.UI;
 using SA.Common.Pattern;
 using System.Collections.Generic;
 using System.Linq;

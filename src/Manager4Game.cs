@@ -73,7 +73,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		switch (Application.platform)
 		{
 		case RuntimePlatform.Android:
-			AN_brineDex.OpenSignin();
+			AN_Renvavo.OpenSignin();
 			break;
 		case RuntimePlatform.IPhonePlayer:
 			break;
@@ -84,7 +84,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		switch (Application.platform)
 		{
 		case RuntimePlatform.Android:
-			AN_brineDex.SendLog (tag, extra, value);
+			AN_Renvavo.SendLog (tag, extra, value);
 			break;
 		case RuntimePlatform.IPhonePlayer:
 			break;
@@ -102,7 +102,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		switch (Application.platform)
 		{
 		case RuntimePlatform.Android:
-			AN_brineDex.OpenSignin();
+			AN_Renvavo.OpenSignin();
 			break;
 		case RuntimePlatform.IPhonePlayer:
 			break;
@@ -110,7 +110,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 	}
 	
 	public void OpenXplayMenu(){
-		AN_brineDex.OpenXplayMenu();
+		AN_Renvavo.OpenXplayMenu();
 	}
 	
 	
@@ -121,7 +121,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		switch (Application.platform)
 		{
 		case RuntimePlatform.Android:
-			AN_brineDex.Logout();
+			AN_Renvavo.Logout();
 			break;
 		case RuntimePlatform.IPhonePlayer:
 			break;
@@ -137,7 +137,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		switch (Application.platform)
 		{
 		case RuntimePlatform.Android:
-			AN_brineDex.Logout();
+			AN_Renvavo.Logout();
 			break;
 		case RuntimePlatform.IPhonePlayer:
 			break;
@@ -252,7 +252,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		{
 		case RuntimePlatform.Android:
 			GetBundleCallBack = callBack;
-			AN_brineDex.GetBundles();
+			AN_Renvavo.GetBundles();
 			break;
 		default:
 			if(callBack != null)
@@ -347,7 +347,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		{
 		case RuntimePlatform.Android:
 			BuyCallBack = callBack;
-			AN_brineDex.BuyProduct(productId);
+			AN_Renvavo.BuyProduct(productId);
 			break;
 		default:
 			// Off Android the callback receives true while info.success is false.
@@ -443,7 +443,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		switch (Application.platform)
 		{
 		case RuntimePlatform.Android:
-			AN_brineDex.LoadInterstitial();
+			AN_Renvavo.LoadInterstitial();
 			break;
 		default:
 			OnLoadInterstitial(string.Empty);
@@ -461,7 +461,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 				// Only the newest callback is kept. When no ad is loaded, the callback is dropped
 				// and a load is requested instead.
 				InterstitialCallBack = callBack;
-				AN_brineDex.ShowInterstitial();
+				AN_Renvavo.ShowInterstitial();
 				return;
 			}
 			LoadInterstitial();
@@ -511,7 +511,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 		case RuntimePlatform.Android:
 			// The result arrives asynchronously through SetServerURL, which overwrites
 			// Config.BASE_URL.
-			AN_brineDex.GetServerURL();
+			AN_Renvavo.GetServerURL();
 			break;
 		default:
 			break;

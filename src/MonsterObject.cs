@@ -1,6 +1,5 @@
 using UnityEngine;
 using SA.Common.Pattern;
-using SA.Common.Data;
 using Spine;
 using UnityEngine.Advertisements;
 

@@ -29,7 +29,7 @@ public class ProductData : HADataBase
 
 	public enum ProductType
 	{
-		hunter_upgrade,
+		item_upgrade,
 		skill_upgrade,
 		Inapp,
 		ad,

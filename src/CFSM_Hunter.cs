@@ -1,0 +1,3 @@
+public class CFSM_Hunter : CFSM
+{
+}

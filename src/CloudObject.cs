@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CloudObject : MonoBehaviour
+{
+	public float baseSpeed;
+	public void StartMove(float distance, float speed) { }
+}

@@ -1,0 +1,4 @@
+public static class Config
+{
+	public static string BASE_URL;
+}

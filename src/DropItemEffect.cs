@@ -1,0 +1,4 @@
+public class DropItemEffect : EffectObject
+{
+	public void StartPopEffect(int type) { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EffectObject : MonoBehaviour
+{
+	public Transform cachedTransform { get { return transform; } }
+}

@@ -1,0 +1,1 @@
+public enum EffectType { wealthEffect, dropItem, captured, lucky }

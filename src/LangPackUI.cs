@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LangPackUI : MonoBehaviour
+{
+	public void OnChangeLang() { }
+}

@@ -1,0 +1,4 @@
+public static class StageTable
+{
+	public static void LoadTable() { }
+}

@@ -1,0 +1,4 @@
+public class WealthEffect : EffectObject
+{
+	public void StartWealthEffect(int value, int type) { }
+}
