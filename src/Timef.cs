@@ -1,5 +1,8 @@
 public static class Timef
 {
-	public static long timestamp { get { return 0L; } }
+	/// <summary>
+	/// Unix seconds now.
+	/// </summary>
+	public static long timestamp { get { return System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 	public static System.DateTime time { get { return System.DateTime.Now; } }
 }
