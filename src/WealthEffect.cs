@@ -1,4 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// A floating number: 0 meat, 1 gold, 2 god stone, 3 damage.
+/// </summary>
 public class WealthEffect : EffectObject
 {
-	public void StartWealthEffect(int value, int type) { }
+	public UILabel label;
+	public float riseSpeed = 1f;
+
+	public int value { get; private set; }
+	public int type { get; private set; }
+
+	public void StartWealthEffect(int value, int type)
+	{
+		this.value = value;
+		this.type = type;
+		label.text = type == 3 ? string.Format("{0:N0}", value) : string.Format("+{0:N0}", value);
+	}
+
+	protected override void Update()
+	{
+		transform.position = transform.position + Vector3.up * riseSpeed * Time.deltaTime;
+		base.Update();
+	}
 }
