@@ -1,3 +1,7 @@
+
+/// <summary>
+/// A message to an object's FSM: the input, how long the next state should last and a free parameter.
+/// </summary>
 public class CFSMMsg
 {
 	public FSM_INPUT mInputID;

@@ -506,7 +506,7 @@ public class MonsterObject : TObject {
 
 			if (!isBoss && Singleton<StageManager>.Instance.boss != null) {	// 보스가 나타나면 
                 xTarget *= 16f;
-                xTarget *= 16f;
+                yTarget *= 16f;
                 // timeRate 10 makes speed change ten times faster, and in the check below lets
                 // xPass alone advance the point.
                 timeRate = 10f;

@@ -1,0 +1,82 @@
+using UnityEngine;
+using Xunit;
+
+public class StageTests
+{
+	[Fact]
+	public void AKillPaysWealthAndHuntingPoints()
+	{
+		GameHost host = Play.Game(Play.Saved(2));
+		Play.Objects.npc.SetFixed(true);
+		MonsterObject monster = Play.Target(host);
+		int id = monster.monsterData.monsterID;
+		for (int shot = 0; shot < 10 && !monster.isDie; shot++)
+			Play.Shoot(host, monster);
+		Assert.True(monster.isDie);
+		Assert.Contains("die", host.Run("show"));
+		Assert.Equal(monster.meet, UserRecord.wealthRecord.meet);
+		Assert.Equal(monster.gold, UserRecord.wealthRecord.gold);
+		Assert.Equal(1, UserRecord.huntingRecord.GetHuntingCount(id));
+		Assert.Equal(monster.monsterData.huntingPoint, UserRecord.huntingRecord.huntingPoint);
+		host.Wait(1f);
+		Assert.DoesNotContain(monster, Play.Objects.monsters);
+	}
+
+	[Fact]
+	public void EnoughPointsClearTheStageAndTheNextOneStarts()
+	{
+		GameHost host = Play.Game(Play.Saved(2));
+		Play.Objects.npc.SetFixed(true);
+		UserRecord.huntingRecord.huntingPoint = StageManager.Instance.currentStageData.GetHuntingPoint(2) - 1;
+		MonsterObject monster = Play.Target(host);
+		for (int shot = 0; shot < 10 && !monster.isDie; shot++)
+			Play.Shoot(host, monster);
+		string show = host.Run("show");
+		Assert.Contains("stage 3: hunting points 0 / 12", show);
+		Assert.Contains("frame: \"Stage 3\"", show);
+		Assert.Contains("HUD \"Stage 3\"", show);
+		Assert.True(Play.WaitFor(host, () => Play.Objects.monsters.Exists(m => !m.isDie && m.lv == 3)));
+	}
+
+	[Fact]
+	public void AMonsterAtTheEndOfItsLineLeavesWithoutReward()
+	{
+		GameHost host = Play.Game(Play.Saved(2));
+		Play.Objects.npc.SetFixed(true);
+		MonsterObject monster = null;
+		Play.WaitFor(host, () => (monster = Play.Objects.monsters.Find(m => true)) != null);
+		Assert.True(Play.WaitFor(host, () => !monster.isActive, 40f));
+		Assert.True(monster.isRunAway);
+		Assert.DoesNotContain(monster, Play.Objects.monsters);
+		Assert.Equal(0, UserRecord.wealthRecord.meet);
+		Assert.Equal(0, UserRecord.huntingRecord.huntingPoint);
+	}
+
+	[Fact]
+	public void TheDieStateRefusesEveryMessageUntilItsEnd()
+	{
+		GameHost host = Play.Game(Play.Saved(2));
+		Play.Objects.npc.SetFixed(true);
+		MonsterObject monster = Play.Target(host);
+		for (int shot = 0; shot < 10 && !monster.isDie; shot++)
+			Play.Shoot(host, monster);
+		CFSM.SendFSMMessage(monster, FSM_INPUT.FSM_INPUT_ID_MOVE);
+		host.Frames(1);
+		Assert.Equal(FSM_STATE.FSM_STATE_ID_DIE, monster.fsm.currStateID);
+		host.Wait(1f);
+		Assert.Equal(FSM_STATE.FSM_STATE_ID_HIDE, monster.fsm.currStateID);
+	}
+
+	[Fact]
+	public void CreateObjectMakesUnitsFromTheirPrefabs()
+	{
+		GameHost host = Play.Game(Play.Saved(2));
+		TObject hunter = TObject.CreateObject(TObject.ObjectType.Hunter);
+		TObject monster = TObject.CreateObject(TObject.ObjectType.Monster);
+		Assert.IsType<HunterObject>(hunter);
+		Assert.Equal(TObject.ObjectType.Hunter, hunter.objType);
+		Assert.IsType<MonsterObject>(monster);
+		Assert.Equal(TObject.ObjectType.Monster, monster.objType);
+		Assert.Equal("Monster", monster.tag);
+	}
+}
