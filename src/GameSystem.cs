@@ -275,23 +275,41 @@ public class GameSystem : SA.Common.Pattern.Singleton<GameSystem>
 	}
 	
 	public void ADMobInit() {
+		LoadInterstitialAd ();
 	}
 	
 	public void StartInterstitialAd () {
 	}
 	
+	// The interstitial comes through Manager4Game's bridge; its state is mirrored in IsInterstisialsAdReady.
 	public void LoadInterstitialAd() {
+		Manager4Game.Instance.LoadInterstitial ();
+		if (Manager4Game.Instance.isLoadInterstitial) {
+			HandleOnInterstitialLoaded ();
+		} else {
+			HandleOnInterstitialLoadFail ();
+		}
 	}
 	
 	public void ShowInterstitialAd(System.Action callBack) {
+		admobShowCallback = callBack;
+		Manager4Game.Instance.ShowInterstitial (HandleOnInterstitialClosed);
+		IsInterstisialsAdReady = Manager4Game.Instance.isLoadInterstitial;
 	}
 
 	private void HandleOnInterstitialLoaded() {
+		IsInterstisialsAdReady = true;
 	}
 
 	private void HandleOnInterstitialLoadFail() {
+		IsInterstisialsAdReady = false;
 	}
 
 	private void HandleOnInterstitialClosed() {
+		if (admobShowCallback != null) {
+			System.Action callBack = admobShowCallback;
+			admobShowCallback = null;
+			callBack ();
+		}
 	}
 }
