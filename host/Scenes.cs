@@ -150,6 +150,7 @@ static class Scenes
 		main.freeBtn = Build.Spine(t, "FreeButton", Build.Skeleton("free", new[] { "idle:1" }, new[] { "free", "free_off" }), 0.55f, 0.85f);
 		main.freeBtn.gameObject.layer = Build.UILayer;
 		main.freeBtn.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
+		Build.LangLabel(main.freeBtn.transform, "free_reward");
 		main.remainADTimeText = Build.Label(main.freeBtn.transform, "RemainTime");
 		main.remainADTimeText.gameObject.SetActive(false);
 
