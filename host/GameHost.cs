@@ -86,9 +86,14 @@ public class GameHost
 		return typeof(GameSystem).Assembly.GetType(name) ?? typeof(EngineLoop).Assembly.GetType(name);
 	}
 
-	/// <summary>A button press: the method on the active object of the type.</summary>
-	static string Click(string target)
+	/// <summary>
+	/// A button press: the method on the active object of the type. Words after it fill the method's
+	/// string parameters in order; other parameters (callbacks) are left empty.
+	/// </summary>
+	static string Click(string line)
 	{
+		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		string target = words.Length > 0 ? words[0] : string.Empty;
 		int dot = target.LastIndexOf('.');
 		Type type = dot > 0 ? FindType(target.Substring(0, dot)) : null;
 		if (type == null)
@@ -96,10 +101,13 @@ public class GameHost
 		UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type);
 		if (obj == null)
 			return "no active " + type.Name;
-		MethodInfo method = type.GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.Where(m => m.Name == target.Substring(dot + 1)).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
 		if (method == null)
 			return "unknown method: " + target;
-		method.Invoke(obj, null);
+		int next = 1;
+		object[] args = method.GetParameters().Select(p => p.ParameterType == typeof(string) && next < words.Length ? words[next++] : null).ToArray();
+		method.Invoke(obj, args);
 		return string.Empty;
 	}
 

@@ -71,6 +71,10 @@ static class Show
 			sb.AppendFormat("hunter says: \"{0}\"\n", message);
 		if (Loading.isShow)
 			sb.AppendFormat("loading: {0}\n", string.Join(", ", Loading.keys));
+		Manager4Game bridge = Find<Manager4Game>();
+		if (bridge != null && (bridge.isLogin || bridge.bundleList.Count > 0))
+			sb.AppendFormat("bridge: {0}{1}\n", bridge.isLogin ? (bridge.isMember ? "signed in as " + bridge.id + " (" + bridge.user.nickName + ")" : "signed in as a guest") : "signed out",
+				string.Concat(bridge.bundleList.Values.Select(b => string.Format(", bundle {0} \"{1}\" {2} credits for {3} {4}", b.productID, b.title, b.credits, b.price, b.currency))));
 		AudioSource bgm = SoundManager.instance.bgmSource;
 		sb.AppendFormat("bgm: {0}\n", bgm.isPlaying ? bgm.clip.name : "off");
 		return sb.ToString();

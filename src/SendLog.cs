@@ -34,6 +34,6 @@ public class SendLog {
 
     public static void Send(LogType logType, string extra = "", int value = -999)
     {
-
+        Manager4Game.Instance.TrackEvent(logType.ToString(), extra, value);
     }
 }
