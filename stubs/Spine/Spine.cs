@@ -78,12 +78,6 @@ namespace Spine
 			m_attachments[slotName] = attachmentName;
 		}
 
-		public string GetAttachment(string slotName)
-		{
-			string name;
-			return m_attachments.TryGetValue(slotName, out name) ? name : null;
-		}
-
 		public Bone FindBone(string boneName)
 		{
 			return Data.bones.Find(bone => bone.Name == boneName);

@@ -243,8 +243,6 @@ namespace UnityEngine
 				if (m_gameObject != null) EngineLoop.Refresh(m_gameObject);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_on; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -280,8 +278,6 @@ namespace UnityEngine
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public Vector3 lossyScale
 		{
@@ -297,13 +293,6 @@ namespace UnityEngine
 				Vector3 d = value - m_parent.position, s = m_parent.lossyScale;
 				localPosition = new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
 			}
-		}
-
-		public Transform Find(string childName)
-		{
-			foreach (Transform child in children)
-				if (child.name == childName) return child;
-			return null;
 		}
 	}
 }

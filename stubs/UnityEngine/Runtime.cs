@@ -26,9 +26,7 @@ namespace UnityEngine
 
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static int frameCount { get; private set; }
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = value; } }
 
 		internal static void Advance(float dt)
@@ -36,15 +34,12 @@ namespace UnityEngine
 			unscaledDeltaTime = dt;
 			deltaTime = dt * s_timeScale;
 			unscaledTime += dt;
-			time += deltaTime;
-			frameCount++;
 		}
 
 		internal static void Reset()
 		{
 			s_timeScale = 1f;
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
-			frameCount = 0;
+			deltaTime = unscaledDeltaTime = unscaledTime = 0f;
 		}
 	}
 
@@ -168,8 +163,6 @@ namespace UnityEngine
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(Values));
 		}
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void DeleteAll()
 		{
