@@ -45,12 +45,20 @@ static class Show
 			// The marker sits one unit above the finger, so the finger goes one unit below the target.
 			Vector3 target = monster.cachedCollider2D.bounds.center;
 			Vector3 touch = camera.WorldToScreenPoint(target - Vector3.up);
-			sb.AppendFormat("monster {0}{1} Lv.{2} HP {3:0}/{4:0} {5}, touch at {6:0} {7:0}\n", monster.monsterData.name, monster.isBoss ? " (boss)" : "",
-				monster.lv, monster.hp, monster.maxHp, State(monster.fsm.currStateID), touch.x, touch.y);
+			sb.AppendFormat("monster {0}{1} Lv.{2} HP {3:0}/{4:0}{5} {6}, touch at {7:0} {8:0}\n", monster.monsterData.name, monster.isBoss ? " (boss)" : "",
+				monster.lv, monster.hp, monster.maxHp, monster.hpGauge.bossMarkObj.activeSelf ? " gauge with boss mark" : "", State(monster.fsm.currStateID), touch.x, touch.y);
 		}
 		MonsterObject boss = stage.boss;
 		if (boss != null && boss.isStartBossTime)
 			sb.AppendFormat("boss time: {0:0} s left\n", Mathf.Max(boss.bossTime - boss.bossTimer, 0f));
+
+		AnimController anim = Find<AnimController>();
+		if (anim.cachedAnimTransform.gameObject.activeSelf)
+			sb.AppendFormat("marker at {0}\n", anim.cachedAnimTransform.position);
+		List<string> effects = Find<EffectObjectPool>().objects.Where(e => e.gameObject.activeSelf)
+			.Select(e => e is WealthEffect ? ((WealthEffect)e).label.text : e is DropItemEffect ? "drop " + ((DropItemEffect)e).type : e.effectName).ToList();
+		if (effects.Count > 0)
+			sb.AppendFormat("effects: {0}\n", string.Join(", ", effects));
 
 		_ShowUI(sb, ui);
 
@@ -100,7 +108,13 @@ static class Show
 			sb.AppendFormat(", sub tab {0}", main.subButtons[0].isEnabled ? "armor" : "weapon");
 		else
 			sb.AppendFormat(", \"{0}\"", main.titleLabel.text);
-		sb.AppendFormat(", HUD \"{0}\"", main.userInfoUI.stageLabel.text);
+		UserInfoUI info = main.userInfoUI;
+		sb.AppendFormat(", HUD \"{0}\" meat {1} gold {2} god stones {3} Hunter Lv.{4} Jeff Lv.{5}", info.stageLabel.text, info.userParamUIs[0].label.text,
+			info.userParamUIs[1].label.text, info.userParamUIs[2].label.text, info.userParamUIs[3].label.text, info.userParamUIs[4].label.text);
+		if (info.huntingPoint.activeSelf)
+			sb.AppendFormat(" points {0}/{1}", info.userParamUIs[5].label.text, info.stageHuntingPoint.text);
+		if (info.bossTime.gameObject.activeSelf)
+			sb.AppendFormat(" boss time {0}", info.bossTime.text);
 		sb.AppendFormat(", free {0}\n", main.remainADTimeText.gameObject.activeSelf ? main.remainADTimeText.text : "ready");
 		ScreenEffect effect = main.screenEffect;
 		if (effect.stageFrame.activeSelf)

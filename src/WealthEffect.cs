@@ -15,7 +15,7 @@ public class WealthEffect : EffectObject
 	{
 		this.value = value;
 		this.type = type;
-		label.text = type == 3 ? string.Format("{0:N0}", value) : string.Format("+{0:N0}", value);
+		label.text = string.Format(type == 3 ? "-{0:N0}" : "+{0:N0}", value);
 	}
 
 	protected override void Update()
