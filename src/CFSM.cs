@@ -49,8 +49,8 @@ public class CFSM
 
 	public virtual void Update()
 	{
-		// A state's OnEnter may queue the next message; a bound keeps such chains from running forever.
-		for (int guard = 0; mMessages.Count > 0 && guard < 32; guard++)
+		// Messages a state queues while entering wait for the next frame.
+		for (int count = mMessages.Count; count > 0 && mMessages.Count > 0; count--)
 		{
 			CFSMMsg msg = mMessages.Dequeue();
 			FSM_STATE nextStateID = (FSM_STATE)msg.mInputID;
