@@ -21,17 +21,11 @@ public class HunterTests
 		HunterObject player = Play.Objects.player;
 		int full = UserRecord.hunterRecord.GetTotalHealth();
 		int rebound = UserRecord.hunterRecord.GetEquipWeapon().rebound;
-		host.Run("touch 370 300");
-		host.Run("frames 2");
-		host.Run("release");
-		host.Run("frames 1");
+		Play.Shoot(host, 370f, 300f);
 		Assert.Equal(full - rebound, player.hp, 0);
 		for (int shot = 0; shot < 20 && !player.isTired; shot++)
 		{
-			host.Run("touch 370 300");
-			host.Run("frames 2");
-			host.Run("release");
-			host.Run("frames 1");
+			Play.Shoot(host, 370f, 300f);
 		}
 		Assert.True(player.isTired);
 		Assert.Contains("Hunter: HP 0/", host.Run("show"));

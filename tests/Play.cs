@@ -71,7 +71,13 @@ static class Play
 	{
 		Camera camera = AnimController.Instance.ingameCamera.ScreenCamera;
 		Vector3 touch = camera.WorldToScreenPoint(monster.cachedCollider2D.bounds.center - Vector3.up);
-		host.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1}", touch.x, touch.y));
+		Shoot(host, touch.x, touch.y);
+	}
+
+	/// <summary>A finger held two frames at the screen spot, then released.</summary>
+	public static void Shoot(GameHost host, float x, float y)
+	{
+		host.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0} {1}", x, y));
 		host.Run("frames 2");
 		host.Run("release");
 		host.Run("frames 1");
