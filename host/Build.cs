@@ -28,6 +28,14 @@ static class Build
 		return label;
 	}
 
+	/// <summary>A button whose On Click list calls the script's method.</summary>
+	public static UIButton Button(Transform parent, string name, MonoBehaviour target, string method)
+	{
+		UIButton button = Child<UIButton>(parent, name);
+		button.onClick.Add(new EventDelegate(target, method));
+		return button;
+	}
+
 	/// <summary>A label that shows a language key (LangPackUI).</summary>
 	public static UILabel LangLabel(Transform parent, string key)
 	{

@@ -64,8 +64,8 @@ public class GameHost
 		case "release": Input.EndTouch(); return string.Empty;
 		case "click": return Click(arg);
 		case "row": return Row(int.Parse(arg));
-		case "ok": return TopPopup(popup => popup.OnClickOK());
-		case "cancel": return TopPopup(popup => popup.OnClickCancel());
+		case "ok": return PopupButton("OK");
+		case "cancel": return PopupButton("Cancel");
 		case "input": return TopPopup(popup => popup.GetComponentInChildren<UIInput>(true).value = arg);
 		case "select": return Select(arg);
 		case "key":
@@ -86,9 +86,27 @@ public class GameHost
 		return typeof(GameSystem).Assembly.GetType(name) ?? typeof(EngineLoop).Assembly.GetType(name);
 	}
 
+	static bool IsOn(UIButton button)
+	{
+		Collider2D collider = button.GetComponent<Collider2D>();
+		return button.gameObject.activeInHierarchy && button.isEnabled && (collider == null || collider.enabled);
+	}
+
 	/// <summary>
-	/// A button press: the method on the active object of the type. Words after it fill the method's
-	/// string parameters in order; other parameters (callbacks) are left empty.
+	/// A tap on the button: its wired handlers run, unless the game has switched it off (or hides it).
+	/// </summary>
+	static string Press(UIButton button)
+	{
+		if (button == null || !IsOn(button))
+			return "the button is off";
+		EventDelegate.Execute(button.onClick);
+		return string.Empty;
+	}
+
+	/// <summary>
+	/// A button press: presses the button wired to the method on an object of the type. A method no
+	/// button is wired to is called on the active object of the type; words after it fill the method's
+	/// string parameters in order, other parameters (callbacks) are left empty.
 	/// </summary>
 	static string Click(string line)
 	{
@@ -105,6 +123,10 @@ public class GameHost
 			.Where(m => m.Name == target.Substring(dot + 1)).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
 		if (method == null)
 			return "unknown method: " + target;
+		UIButton[] wired = EngineLoop.LiveObjects().SelectMany(go => go.GetComponents<UIButton>())
+			.Where(button => button.onClick.Any(handler => type.IsInstanceOfType(handler.target) && handler.methodName == method.Name)).ToArray();
+		if (wired.Length > 0)
+			return Press(wired.FirstOrDefault(IsOn));
 		int next = 1;
 		object[] args = method.GetParameters().Select(p => p.ParameterType == typeof(string) && next < words.Length ? words[next++] : null).ToArray();
 		method.Invoke(obj, args);
@@ -116,8 +138,7 @@ public class GameHost
 		HAGrid grid = UnityEngine.Object.FindObjectOfType<HAGrid>();
 		if (grid == null || index < 0 || index >= grid.items.Count)
 			return "no row " + index;
-		grid.items[index].OnClickButton();
-		return string.Empty;
+		return Press(grid.items[index].button);
 	}
 
 	static string TopPopup(Action<PopupUI> action)
@@ -128,6 +149,15 @@ public class GameHost
 		return string.Empty;
 	}
 
+	/// <summary>The top popup's button of that name, as its prefab wires it.</summary>
+	static string PopupButton(string name)
+	{
+		if (PopupUI.popupStack.Count == 0)
+			return "no popup";
+		return Press(PopupUI.popupStack.Peek().GetComponentsInChildren<UIButton>(true).FirstOrDefault(button => button.name == name));
+	}
+
+	/// <summary>Picks the value in the open list and runs its change handlers.</summary>
 	static string Select(string value)
 	{
 		UIPopupList list = UnityEngine.Object.FindObjectOfType<UIPopupList>();
@@ -136,6 +166,7 @@ public class GameHost
 		if (!list.items.Contains(value))
 			return "not in the list: " + string.Join(", ", list.items);
 		list.value = value;
+		EventDelegate.Execute(list.onChange);
 		return string.Empty;
 	}
 

@@ -96,7 +96,7 @@ static class Prefabs
 		item.nameLabel = Build.Label(item.transform, "Name");
 		item.infoLabel = Build.Label(item.transform, "Info");
 		item.priceLabel = Build.Label(item.transform, "Price");
-		item.button = Build.Child<UIButton>(item.transform, "Button");
+		item.button = Build.Button(item.transform, "Button", item, nameof(HAGridItem.OnClickButton));
 		item.buttonLabel = Build.Label(item.button.transform, "Label");
 		return item.gameObject;
 	}
@@ -138,6 +138,8 @@ static class Prefabs
 		popup.boxArea = Build.Child(go.transform, "Box").transform;
 		popup.titleLabel = Build.Label(popup.boxArea, "Title");
 		popup.descLabel = Build.Label(popup.boxArea, "Desc");
+		Build.Button(popup.boxArea, "OK", popup, popup is TimeMachinePopup ? nameof(TimeMachinePopup.StartTimeMachine) : nameof(PopupUI.OnClickOK));
+		Build.Button(popup.boxArea, "Cancel", popup, nameof(PopupUI.OnClickCancel));
 		return go;
 	}
 }

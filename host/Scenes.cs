@@ -130,16 +130,19 @@ static class Scenes
 	{
 		MainUI main = Build.Child<MainUI>(parent, "MainUI");
 		Transform t = main.transform;
+		string[] tabs = { "tab_upgrade", "tab_upgrade", "tab_equip", "tab_equip", "tab_quest", "tab_skill", "tab_shop" };
+		string[] clicks = { nameof(global::MainUI.OnClickHunterUpgrade), nameof(global::MainUI.OnClickJeffUpgrade), nameof(global::MainUI.OnClickHunterEquip),
+			nameof(global::MainUI.OnClickJeffEquip), nameof(global::MainUI.OnClickQuest), nameof(global::MainUI.OnClickSkill), nameof(global::MainUI.OnClickShop) };
 		List<UIButton> buttons = new List<UIButton>();
-		foreach (string tab in new[] { "tab_upgrade", "tab_upgrade", "tab_equip", "tab_equip", "tab_quest", "tab_skill", "tab_shop" })
+		for (int i = 0; i < tabs.Length; i++)
 		{
-			UIButton button = Build.Child<UIButton>(t, "Tab");
-			Build.LangLabel(button.transform, tab);
+			UIButton button = Build.Button(t, "Tab", main, clicks[i]);
+			Build.LangLabel(button.transform, tabs[i]);
 			buttons.Add(button);
 		}
 		main.buttons = buttons.ToArray();
 		main.subMenu = Build.Child(t, "SubMenu");
-		main.subButtons = new[] { Build.Child<UIButton>(main.subMenu.transform, "Weapon"), Build.Child<UIButton>(main.subMenu.transform, "Armor") };
+		main.subButtons = new[] { Build.Button(main.subMenu.transform, "Weapon", main, nameof(global::MainUI.OnClickWeapon)), Build.Button(main.subMenu.transform, "Armor", main, nameof(global::MainUI.OnClickArmor)) };
 		main.subButtonTexts = new[] { main.subButtons[0].gameObject.AddComponent<UISprite>(), main.subButtons[1].gameObject.AddComponent<UISprite>() };
 		main.titleObj = Build.Child(t, "Title");
 		main.titleLabel = Build.Label(main.titleObj.transform, "TitleLabel");
@@ -150,6 +153,7 @@ static class Scenes
 		main.freeBtn = Build.Spine(t, "FreeButton", Build.Skeleton("free", new[] { "idle:1" }, new[] { "free", "free_off" }), 0.55f, 0.85f);
 		main.freeBtn.gameObject.layer = Build.UILayer;
 		main.freeBtn.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
+		main.freeBtn.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(main, nameof(global::MainUI.OnClickFree)));
 		Build.LangLabel(main.freeBtn.transform, "free_reward");
 		main.remainADTimeText = Build.Label(main.freeBtn.transform, "RemainTime");
 		main.remainADTimeText.gameObject.SetActive(false);
@@ -194,9 +198,10 @@ static class Scenes
 		Build.LangLabel(menu.langButton.transform, "menu_language");
 		menu.langCombo = menu.langButton.gameObject.AddComponent<UIPopupList>();
 		menu.langCombo.items = new List<string> { "English", "한국어", "Português", "Español", "日本語", "中文" };
-		menu.bgmButton = Build.Child<UIButton>(menu.boxArea, "BGM");
+		menu.langCombo.onChange.Add(new EventDelegate(menu, nameof(MenuUI.OnClickLang)));
+		menu.bgmButton = Build.Button(menu.boxArea, "BGM", menu, nameof(MenuUI.OnClickBGM));
 		Build.LangLabel(menu.bgmButton.transform, "menu_bgm");
-		menu.soundButton = Build.Child<UIButton>(menu.boxArea, "Sound");
+		menu.soundButton = Build.Button(menu.boxArea, "Sound", menu, nameof(MenuUI.OnClickSound));
 		Build.LangLabel(menu.soundButton.transform, "menu_sound");
 		Build.LangLabel(menu.boxArea, "menu_backup");
 		Build.LangLabel(menu.boxArea, "menu_restore");

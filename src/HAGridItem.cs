@@ -210,9 +210,14 @@ public class HAGridItem : MonoBehaviour
 			_Sound(SoundManager.effectSoundName.btn_buy);
 			return true;
 		}
+		_NotEnough();
+		return false;
+	}
+
+	void _NotEnough()
+	{
 		_Sound(SoundManager.effectSoundName.btn_fail);
 		_Message(LangPack.Get("msg_not_enough"));
-		return false;
 	}
 
 	void _Equip(int itemID, bool isLock, int lockoffSkill, long meet, long gold, long godStone)
@@ -243,6 +248,12 @@ public class HAGridItem : MonoBehaviour
 	{
 		if (product.productID == ProductData.ProductID.time_machine)
 		{
+			// The popup spends the price; the row only opens it when the price can be paid.
+			if (!UserRecord.wealthRecord.CheckWealth(product.priceMeet, product.priceGold, product.priceGodStone))
+			{
+				_NotEnough();
+				return;
+			}
 			_Sound(SoundManager.effectSoundName.main_btn);
 			PopupUI.ShowTimeMachinePopup(MainUI.Instance.transform);
 			return;

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class MainUITests
@@ -83,18 +84,23 @@ public class MainUITests
 	}
 
 	[Fact]
-	public void TheTimeMachineGoesBackToAReachedStageOnly()
+	public void TheTimeMachineGoesBackToAReachedStageOnlyAndOpensOnlyWhenItsPriceCanBePaid()
 	{
-		GameHost host = Play.Game(Play.Saved(12, godStone: 20));
+		GameHost host = Play.Game(Play.Saved(12, godStone: 7));
 		host.Run("click MainUI.OnClickSkill");
+		host.Run("row 3");
+		string show = Says(host);
+		Assert.Contains("hunter says: \"Not enough resources.\"", show);
+		Assert.DoesNotContain("popup", show);
+		UserRecord.wealthRecord.godStone = 20;
 		host.Run("row 3");
 		Assert.Contains("popup TimeMachine: \"Time Machine\" \"Enter the stage to travel to.\" input \"Stage 1 to 12\"", host.Run("show"));
 		host.Run("input 99999");
-		host.Run("click TimeMachinePopup.StartTimeMachine");
+		host.Run("ok");
 		Assert.Contains("input \"Enter a stage from 1 to 12.\"", host.Run("show"));
 		Assert.Equal(12, UserRecord.huntingRecord.stageLv);
 		host.Run("input 1");
-		host.Run("click TimeMachinePopup.StartTimeMachine");
+		host.Run("ok");
 		host.Wait(2.5f);
 		Assert.Contains("stage 1: hunting points 0 / 10", host.Run("show"));
 		Assert.Equal(12, UserRecord.wealthRecord.godStone);
@@ -115,7 +121,7 @@ public class MainUITests
 	}
 
 	[Fact]
-	public void TheFreeRewardPaysAGodStoneAndCoolsDownForTenMinutesAcrossRuns()
+	public void TheFreeRewardPaysAGodStoneAndIsOffForTenMinutesAcrossRuns()
 	{
 		string dir = Play.Saved(2);
 		GameHost host = Play.Game(dir);
@@ -123,7 +129,14 @@ public class MainUITests
 		host.Frames(1);
 		Assert.Equal(1, UserRecord.wealthRecord.godStone);
 		Assert.Matches("free (10 : 00|09 : 59)", host.Run("show"));
+		Assert.Equal("the button is off", host.Run("click MainUI.OnClickFree"));
+		Assert.Equal(1, UserRecord.wealthRecord.godStone);
 		host = Play.Game(dir);
 		Assert.Matches("free (10 : 00|09 : 5)", host.Run("show"));
+		PlayerPrefs.SetString("mShowTimeForAD", System.DateTime.Now.AddMinutes(-10).ToString("yyyyMMddHHmmss"));
+		host = Play.Game(dir);
+		long godStone = UserRecord.wealthRecord.godStone;
+		host.Run("click MainUI.OnClickFree");
+		Assert.Equal(godStone + 1, UserRecord.wealthRecord.godStone);
 	}
 }

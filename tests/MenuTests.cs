@@ -18,7 +18,6 @@ public class MenuTests
 		Assert.Contains("menu: open, showing logo, language English", host.Run("show"));
 		Assert.Contains("not in the list", host.Run("select Klingon"));
 		host.Run("select 한국어");
-		host.Run("click MenuUI.OnClickLang");
 		Assert.Contains("\"헌터 강화\"", host.Run("show"));
 		Assert.Contains("language 한국어", host.Run("show"));
 		Assert.Equal("강화", Label("tab_upgrade"));

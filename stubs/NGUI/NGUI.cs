@@ -1,6 +1,6 @@
 // Stand-in for NGUI, the UI toolkit: widgets keep what is set on them (alpha, text, colour, sprite name,
 // fill, size, uv rect, texture); nothing is drawn. UIRoot keeps the list of active roots and broadcasts
-// messages to them; RealTime is the unscaled clock.
+// messages to them; RealTime is the unscaled clock. A button's and a list's wired handlers are EventDelegates.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -62,16 +62,40 @@ public class UILabel : UIWidget
 	public Font trueTypeFont;
 }
 
+/// <summary>A wired handler: the method of that name on the target script, as the inspector sets it.</summary>
+[System.Serializable]
+public class EventDelegate
+{
+	public MonoBehaviour target;
+	public string methodName;
+
+	public EventDelegate() { }
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		foreach (EventDelegate handler in list.ToArray())
+			Messages.Invoke(handler.target, handler.methodName, null);
+	}
+}
+
 public class UIButton : MonoBehaviour
 {
 	public bool isEnabled = true;
 	public string normalSprite;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
 }
 
 public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
 	public string value;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
 }
 
 public class UIInput : MonoBehaviour
