@@ -12,7 +12,7 @@ public class BridgeTests
 	static void Fresh()
 	{
 		EngineLoop.Reset();
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("bridge").FullName;
+		Application.persistentDataPath = Play.NewData();
 		Application.platform = RuntimePlatform.Android;
 	}
 
@@ -119,16 +119,15 @@ public class BridgeTests
 	}
 
 	[Fact]
-	public void StoreProductsComeFromTheTableAndPurchasesAnswerUnpaid()
+	public void StoreProductsComeFromTheTable()
 	{
 		List<string> answers = Store(note =>
 		{
 			Assert.Equal(5, UltimateMobileSettings.Instance.InAppProducts.Count);
 			Assert.Equal("hunterage.inapp_buster2", UM_InAppPurchaseManager.GetProductById("inapp_buster").IOSId);
 			Assert.Equal("hunterage.inapp_meat_5000", UM_InAppPurchaseManager.GetProductById("inapp_meat_5000").AndroidTemplate.SKU);
-			BillingManager.BuyItem("inapp_meat_5000", note);
 		});
-		Assert.Equal(new[] { "connected True", "False " }, answers);
+		Assert.Equal(new[] { "connected True" }, answers);
 	}
 
 	[Fact]

@@ -5,9 +5,17 @@ using UnityEngine;
 /// <summary>Starts the game through the host in a fresh data folder and plays it as a player would.</summary>
 static class Play
 {
+	/// <summary>The run's data folders live in one temp folder, deleted when the test run ends.</summary>
+	static readonly string Root = Path.Combine(Path.GetTempPath(), "hunters-" + Guid.NewGuid().ToString("N"));
+
+	static Play()
+	{
+		AppDomain.CurrentDomain.ProcessExit += delegate { if (Directory.Exists(Root)) Directory.Delete(Root, true); };
+	}
+
 	public static string NewData()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "hunters-" + Guid.NewGuid().ToString("N"));
+		string dir = Path.Combine(Root, Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		return dir;
 	}

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -28,7 +27,7 @@ public class RecordTests
 	[Fact]
 	public void UserRecordSavesAndLoadsThroughPlayerPrefsAndTheBundle()
 	{
-		string path = Path.Combine(Path.GetTempPath(), "RecordTests_" + Guid.NewGuid().ToString("N"));
+		string path = Play.NewData();
 		Application.persistentDataPath = path;
 		PlayerPrefs.DeleteAll();
 		Fresh();

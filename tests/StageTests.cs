@@ -6,16 +6,19 @@ public class StageTests
 	[Fact]
 	public void AKillPaysWealthAndHuntingPoints()
 	{
-		GameHost host = Play.Game(Play.Saved(2));
+		GameHost host = Play.Game(Play.Saved(4));
 		Play.Objects.npc.SetFixed(true);
+		UserRecord.hunterRecord.hunterData.lucky = 0; // no lucky kill doubles the reward (the booster is never bought here)
 		MonsterObject monster = Play.Target(host);
 		int id = monster.monsterData.monsterID;
 		for (int shot = 0; shot < 10 && !monster.isDie; shot++)
 			Play.Shoot(host, monster);
 		Assert.True(monster.isDie);
 		Assert.Contains("die", host.Run("show"));
-		Assert.Equal(monster.meet, UserRecord.wealthRecord.meet);
-		Assert.Equal(monster.gold, UserRecord.wealthRecord.gold);
+		// Monster.json at level 4 pays drop + round(drop x 0.02 x 3): Green Slime (id 1) 10 -> 11, Blue Slime (id 2) 12 -> 13.
+		long paid = id == 1 ? 11 : 13;
+		Assert.Equal(paid, UserRecord.wealthRecord.meet);
+		Assert.Equal(paid, UserRecord.wealthRecord.gold);
 		Assert.Equal(1, UserRecord.huntingRecord.GetHuntingCount(id));
 		Assert.Equal(monster.monsterData.huntingPoint, UserRecord.huntingRecord.huntingPoint);
 		host.Wait(1f);
