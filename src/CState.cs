@@ -13,7 +13,6 @@ public abstract class CState
 	protected FSM_STATE stateID;
 
 	public FSM_STATE StateID { get { return stateID; } }
-	public STATE_STEP StepID { get { return stateStepID; } }
 
 	public void Init(CFSM fsm)
 	{

@@ -12,8 +12,6 @@ public class ChangeNumberAnimate : MonoBehaviour
 	long mValue;
 	float mTimer;
 
-	public long value { get { return mValue; } }
-
 	public void SetText(long value, bool animate)
 	{
 		if (animate)

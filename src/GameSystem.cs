@@ -1,4 +1,5 @@
 using UnityEngine;
+using Toast;
 using Toast.Analytics;
 using System;
 using System.Collections.Generic;

@@ -17,8 +17,6 @@ public class HAGridItem : MonoBehaviour
 
 	HADataBase mData;
 
-	public HADataBase data { get { return mData; } }
-
 	public void SetData(HADataBase data)
 	{
 		mData = data;

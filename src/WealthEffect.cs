@@ -8,13 +8,8 @@ public class WealthEffect : EffectObject
 	public UILabel label;
 	public float riseSpeed = 1f;
 
-	public int value { get; private set; }
-	public int type { get; private set; }
-
 	public void StartWealthEffect(int value, int type)
 	{
-		this.value = value;
-		this.type = type;
 		label.text = string.Format(type == 3 ? "-{0:N0}" : "+{0:N0}", value);
 	}
 

@@ -51,12 +51,9 @@ namespace Spine
 
 	public class Skeleton
 	{
-		readonly Dictionary<string, string> m_attachments = new Dictionary<string, string>();
-
 		public Skeleton(SkeletonData data) { Data = data; }
 
 		public SkeletonData Data { get; private set; }
-		public string Skin { get; private set; }
 
 		// spine-csharp keeps the colour in fields (the game writes skeleton.a) behind the R, G, B, A properties.
 		public float r = 1f, g = 1f, b = 1f, a = 1f;
@@ -69,13 +66,11 @@ namespace Spine
 		public void SetSkin(string skinName)
 		{
 			if (!Data.skins.Contains(skinName)) throw new ArgumentException("Skin not found: " + skinName);
-			Skin = skinName;
 		}
 
 		public void SetAttachment(string slotName, string attachmentName)
 		{
 			if (!Data.slots.Contains(slotName)) throw new ArgumentException("Slot not found: " + slotName);
-			m_attachments[slotName] = attachmentName;
 		}
 
 		public Bone FindBone(string boneName)

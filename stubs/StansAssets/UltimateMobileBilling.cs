@@ -1,7 +1,6 @@
 // Stand-in for Stan's Assets' Ultimate Mobile in-app billing (UM_InAppPurchaseManager and its client):
 // the store connects, but every purchase answers unpaid, no product is owned and a restore gives nothing
-// back. Only a test's own call (MarkPurchased, SucceedNextPurchase) may mark a product bought or let a
-// purchase succeed.
+// back. Only a test's own call (SucceedNextPurchase) may let a purchase succeed.
 using System;
 using System.Collections.Generic;
 
@@ -124,9 +123,6 @@ public class UM_StandInBillingClient : UM_InAppClient
 	{
 		if (OnRestoreFinished != null) OnRestoreFinished(new UM_BaseResult { isSuccess = true });
 	}
-
-	/// <summary>For tests only: the product counts as owned.</summary>
-	public void MarkPurchased(string productId) { m_purchased.Add(productId); }
 
 	/// <summary>For tests only: the next purchase is paid with this order id (and this payload, if given).</summary>
 	public void SucceedNextPurchase(string orderId, string payload = null)

@@ -57,7 +57,6 @@ namespace UnityEngine
 			s_pendingScene = null;
 			sceneName = null;
 			quitRequested = false;
-			exceptions.Clear();
 			Time.Reset();
 			Input.Reset();
 		}
@@ -118,15 +117,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Exceptions that scripts threw during frames; the engine logs them and goes on.</summary>
-		public static readonly List<Exception> exceptions = new List<Exception>();
-
+		/// <summary>An exception a script throws during a frame is logged, and the engine goes on.</summary>
 		static void Run(Action call)
 		{
 			try { call(); }
 			catch (Exception e)
 			{
-				exceptions.Add(e);
 				Debug.LogError(e.ToString());
 			}
 		}

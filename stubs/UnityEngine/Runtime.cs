@@ -100,14 +100,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 740;
-		public static int height { get; private set; } = 1136;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
+		public static int width { get; } = 740;
+		public static int height { get; } = 1136;
 	}
 
 	public static class Application
