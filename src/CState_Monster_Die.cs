@@ -239,6 +239,11 @@ public class CState_Monster_Die : CState_Monster_base
                                 isEnd = true;
                             });
                         }
+                        else
+                        {
+                            // Both ad sources went away while the popup was up: no reward, as declining.
+                            isEnd = true;
+                        }
                     }, () => {
 
                         // Declining the popup ends the state without a reward.

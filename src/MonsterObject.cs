@@ -266,6 +266,13 @@ public class MonsterObject : TObject {
                             OnMoreChance();
                         });
                     }
+                    else
+                    {// Both ad sources went away while the popup was up: the fight ends, as declining it does.
+                        Time.timeScale = 1f;
+                        SoundManager.instance.PlayBgm();
+                        isStartBossTime = false;
+                        hpGauge.HideGauge();
+                    }
                 }, () =>
                 {
                     Time.timeScale = 1f;

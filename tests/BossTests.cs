@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class BossTests
@@ -7,6 +8,16 @@ public class BossTests
 	{
 		Assert.True(Play.WaitFor(host, () => StageManager.Instance.boss != null && StageManager.Instance.boss.isStartBossTime, 30f));
 		return StageManager.Instance.boss;
+	}
+
+	static void Kill(GameHost host, MonsterObject boss)
+	{
+		while (!boss.isDie)
+		{
+			Play.Shoot(host, boss);
+			if (Play.Objects.player.isTired)
+				host.Wait(1f);
+		}
 	}
 
 	[Fact]
@@ -18,12 +29,7 @@ public class BossTests
 		Assert.Contains("(boss) Lv.10", show);
 		Assert.Contains("boss time: 30 s left", show);
 		Assert.True(boss.hpGauge.bossMarkObj.activeSelf);
-		while (!boss.isDie)
-		{
-			Play.Shoot(host, boss);
-			if (Play.Objects.player.isTired)
-				host.Wait(1f);
-		}
+		Kill(host, boss);
 		long godStones = boss.godStone;
 		Assert.True(Play.WaitFor(host, () => PopupUI.popupStack.Count > 0, 10f));
 		Assert.Contains("popup Success: \"+" + godStones + "\"", host.Run("show"));
@@ -55,6 +61,33 @@ public class BossTests
 		Assert.True(boss.isRunAway);
 		Assert.True(Play.WaitFor(host, () => UserRecord.huntingRecord.stageLv == 11, 10f));
 		Assert.Equal(0, UserRecord.huntingRecord.GetHuntingCount(1000));
+	}
+
+	[Fact]
+	public void ABossKilledAsTheAdsGoAwayStillClearsTheStage()
+	{
+		GameHost host = Play.Game(Play.Saved(10));
+		MonsterObject boss = Boss(host);
+		Kill(host, boss);
+		Assert.True(Play.WaitFor(host, () => PopupUI.popupStack.Count > 0, 10f));
+		Advertisement.Reset();
+		host.Run("ok");
+		Assert.True(Play.WaitFor(host, () => StageManager.Instance.isStart && UserRecord.huntingRecord.stageLv == 11, 10f));
+		Assert.Equal(boss.godStone, UserRecord.wealthRecord.godStone);
+	}
+
+	[Fact]
+	public void AFailPopupAcceptedOnceTheAdsAreGoneEndsTheFight()
+	{
+		GameHost host = Play.Game(Play.Saved(10));
+		MonsterObject boss = Boss(host);
+		Assert.True(Play.WaitFor(host, () => PopupUI.popupStack.Count > 0, 40f));
+		Advertisement.Reset();
+		host.Run("ok");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.DoesNotContain("bgm: off", host.Run("show"));
+		Assert.False(boss.isStartBossTime);
+		Assert.Equal(0, UserRecord.huntingRecord.adShowCount);
 	}
 
 	[Fact]
