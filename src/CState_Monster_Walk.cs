@@ -4,12 +4,11 @@ using Spine;
 public class CState_Monster_Walk : CState_Monster_base
 {
     /// <summary>
-    /// On ending, walk sends move again, so the monster keeps walking until another state takes
-    /// over.
+    /// Walk ends only when the monster has died, so it sends die.
     /// </summary>
     public override void OnEnd()
     {
-        CFSM.SendFSMMessage(ownerMonster, FSM_INPUT.FSM_INPUT_ID_MOVE);
+        CFSM.SendFSMMessage(ownerMonster, FSM_INPUT.FSM_INPUT_ID_DIE);
     }
 
     public override void OnEnter()
