@@ -651,7 +651,7 @@ public class MonsterObject : TObject {
 
         if (isCritical) {
             // Critical adds 50%, e.g. 100 becomes 150.
-            damage = Mathf.RoundToInt(damage * 1.5f);
+            damage = (long)System.Math.Round(damage * 1.5);
         }
 
         this.hp -= damage;

@@ -26,6 +26,16 @@ public class StageTests
 	}
 
 	[Fact]
+	public void ACriticalHitBeyondTheIntRangeTakesItsFullDamage()
+	{
+		GameHost host = Play.Game(Play.Saved(2));
+		MonsterObject monster = Play.Target(host);
+		double hp = monster.hp;
+		monster.OnDamage(2000000000L, true, monster.cachedTransform.position);
+		Assert.Equal(hp - 3000000000L, monster.hp);
+	}
+
+	[Fact]
 	public void EnoughPointsClearTheStageAndTheNextOneStarts()
 	{
 		GameHost host = Play.Game(Play.Saved(2));
