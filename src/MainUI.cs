@@ -413,7 +413,7 @@ public class MainUI : baseUI {
 						mShowTimeForAD = Timef.time;
 						// The time is saved in the same format ShowUI parses, so the cooldown
 						// survives restarts.
-						PlayerPrefs.SetString ("mShowTimeForAD", mShowTimeForAD.ToString("yyyyMMddHHmmss"));
+						PlayerPrefs.SetString ("mShowTimeForAD", mShowTimeForAD.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
 
 						SoundManager.instance.PlayUISound (SoundManager.SoundType.effect, SoundManager.effectSoundName.btn_buy.ToString (), false);
 						UserRecord.wealthRecord.IncreaseWealth(0, 0, 1, "1");
@@ -428,7 +428,7 @@ public class MainUI : baseUI {
 			else if(Singleton<GameSystem>.Instance.IsInterstisialsAdReady) {
 				Singleton<GameSystem>.Instance.ShowInterstitialAd (delegate(){
 					mShowTimeForAD = Timef.time;
-					PlayerPrefs.SetString ("mShowTimeForAD", mShowTimeForAD.ToString("yyyyMMddHHmmss"));
+					PlayerPrefs.SetString ("mShowTimeForAD", mShowTimeForAD.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
 
 					SoundManager.instance.PlayUISound (SoundManager.SoundType.effect, SoundManager.effectSoundName.btn_buy.ToString (), false);
 					UserRecord.wealthRecord.IncreaseWealth(0, 0, 1, "1");

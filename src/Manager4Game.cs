@@ -292,7 +292,7 @@ public class Manager4Game : Singleton<Manager4Game>{
 					info.axPrice = long.Parse(list[4]);
 					
 					//결제 가격
-					info.price = float.Parse(list[5]);
+					info.price = float.Parse(list[5], System.Globalization.CultureInfo.InvariantCulture);
 					
 					//결제 단위
 					info.currency = list[6];

@@ -109,10 +109,10 @@ public class MonsterData : HADataBase
 			if (topPos != string.Empty && topPos != null) {
 				string[] split = topPos.Split (new char[]{ '/' });
 				if (split.Length > 0) {
-					topPosition.x = float.Parse (split [0]);
+					topPosition.x = float.Parse (split [0], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				if (split.Length > 1) {
-					topPosition.y = float.Parse (split [1]);
+					topPosition.y = float.Parse (split [1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 		}

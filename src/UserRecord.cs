@@ -709,7 +709,7 @@ public class UserRecord
 			sb.Append(this.adShowCount);
 			sb.Append('/');
 			// Written as yyyyMMddHHmmss to match the ParseExact format in LoadData.
-			sb.Append(this.adShowTime.ToString("yyyyMMddHHmmss"));
+			sb.Append(this.adShowTime.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture));
 
 			// name
 			byte[] keyData = Aes.Encrypt(System.Text.Encoding.UTF8.GetBytes("HuntingRecord"), Aes.Type.None);
@@ -776,7 +776,7 @@ public class UserRecord
 			
 			sb.Append(this.adShowCount);
 			sb.Append('/');
-			sb.Append(this.adShowTime.ToString("yyyyMMddHHmmss"));
+			sb.Append(this.adShowTime.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture));
 
 			// name
 			byte[] keyData = Aes.Encrypt(System.Text.Encoding.UTF8.GetBytes("HuntingRecord"), Aes.Type.None);

@@ -63,7 +63,8 @@ public class BridgeTests
 		Manager4Game m = StartBridge();
 		bool? answer = null;
 		m.GetBundleList(ok => answer = ok);
-		m.GetBundleSuccess("gold_s|Gold|100 gold|100|1|0.99|USD/short|entry/gold_l|Gold L|1200 gold|1200|10|9.99|KRW");
+		// The device writes the price with a dot, whatever the phone's own locale.
+		Play.InCulture("de-DE", () => m.GetBundleSuccess("gold_s|Gold|100 gold|100|1|0.99|USD/short|entry/gold_l|Gold L|1200 gold|1200|10|9.99|KRW"));
 
 		Assert.True(answer);
 		Assert.Equal(new[] { "gold_s", "gold_l" }, m.bundleList.Keys);

@@ -56,6 +56,10 @@ public class DataTests
 		Assert.Equal(first.monsters.Count * first.appearGroups.Count, seen.Count); // every monster on every line
 		StageData.RespawnInfo boss = first.GetBossRespawnInfo(10);
 		Assert.Equal((first.boss, 3, 10), (boss.monsterData, boss.appearGroup, boss.level));
+
+		// A device that writes decimals with a comma reads the table's "0/0.5" the same.
+		Play.InCulture("de-DE", MonsterTable.LoadTable);
+		Assert.Contains(MonsterTable.monsterList.Values, m => m.topPosition.y == 0.5f);
 	}
 
 	[Fact]

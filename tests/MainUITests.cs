@@ -123,6 +123,12 @@ public class MainUITests
 	[Fact]
 	public void TheFreeRewardPaysAGodStoneAndIsOffForTenMinutesAcrossRuns()
 	{
+		// On a Thai device the year counts from the Buddhist era; the saved times still read back.
+		Play.InCulture("th-TH", FreeReward);
+	}
+
+	static void FreeReward()
+	{
 		string dir = Play.Saved(2);
 		GameHost host = Play.Game(dir);
 		host.Run("click MainUI.OnClickFree");
@@ -133,7 +139,8 @@ public class MainUITests
 		Assert.Equal(1, UserRecord.wealthRecord.godStone);
 		host = Play.Game(dir);
 		Assert.Matches("free (10 : 00|09 : 5)", host.Run("show"));
-		PlayerPrefs.SetString("mShowTimeForAD", System.DateTime.Now.AddMinutes(-10).ToString("yyyyMMddHHmmss"));
+		Assert.Equal(System.DateTime.Today.AddHours(-1), UserRecord.huntingRecord.adShowTime);
+		PlayerPrefs.SetString("mShowTimeForAD", System.DateTime.Now.AddMinutes(-10).ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture));
 		host = Play.Game(dir);
 		long godStone = UserRecord.wealthRecord.godStone;
 		host.Run("click MainUI.OnClickFree");

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -33,6 +34,21 @@ static class Play
 		UserRecord.SaveData();
 		PlayerPrefs.SetInt("PlayCount", 1);
 		return dir;
+	}
+
+	/// <summary>Runs the action as on a device set to that locale.</summary>
+	public static void InCulture(string name, Action action)
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(name);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	/// <summary>Boots through the splash to the title, its start animation done.</summary>
