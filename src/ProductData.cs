@@ -227,8 +227,9 @@ public class ProductData : HADataBase
 			if (lvGroup != string.Empty && lvGroup != null) {
 				lv = lvGroup.Split (new char[]{ '/' });
 			}
-			if (lv == null || lv.Length < 2) {
-				lv = new string[]{ "1", string.Format("{0}",buyCount)};
+			// A group that holds no range stands for one range, levels 1 to buyCount.
+			if (lv == null || (lv.Length < 2 && !lv [0].Contains (","))) {
+				lv = new string[]{ string.Format("1,{0}",buyCount)};
 			}
 			string[] split = null;
 			split = lockoff.Split (new char[]{ '/' });

@@ -74,6 +74,15 @@ public class DataTests
 		Assert.True(attack.isLockOff(21, 20));
 		Assert.Equal(50, attack.lockoffStage(60));
 		Assert.True(ProductTable.productList[ProductData.ProductID.upgrade_lucky].isLockOff(99, 1));
+
+		// One level range, or none (all buy_count levels), with one lock-off stage.
+		foreach (string lvGroup in new[] { "1,10", null }) {
+			var row = new Dictionary<string, object> { { "id", "upgrade_wall" }, { "product_type", "skill_upgrade" }, { "buy_count", 10 }, { "lockoff_stage", "5" } };
+			if (lvGroup != null) row["lv_group"] = lvGroup;
+			ProductData product = new ProductData(new JSONObject(row));
+			Assert.False(product.isLockOff(3, 4));
+			Assert.True(product.isLockOff(3, 5));
+		}
 	}
 
 	[Fact]
