@@ -1179,7 +1179,7 @@ public class UserRecord
 			else if(wallSkillLv <= 70){
 				return 8;
 			}
-			else if(wallSkillLv <= 90){
+			else if(wallSkillLv <= 80){
 				return 9;
 			}
 			else if(wallSkillLv <= 90){

@@ -26,6 +26,7 @@ public class WallObject : MonoBehaviour {
 	{
 		if (currentWallNum != UserRecord.inventoryRecord.GetWallType ()) {
 			wallTexture.mainTexture = ResourcesManager.LoadAsset<Texture>(string.Format("wall/wall_{0}", UserRecord.inventoryRecord.GetWallType()));
+			currentWallNum = UserRecord.inventoryRecord.GetWallType ();
 		}
 
 		hpLabel.text = string.Format ("{0} / {1}", Mathf.RoundToInt ((float)hp), Mathf.RoundToInt((float)GetFullHP()));
@@ -56,11 +57,11 @@ public class WallObject : MonoBehaviour {
 	{
 		hp -= damage;
 
-		UpdateInfo ();
-
 		if (hp <= 0) {
 			hp = 0;
 		} 
+
+		UpdateInfo ();
 
 		if (hp < GetFullHP() * 0.25f) {
 			StartFix ();

@@ -65,6 +65,11 @@ public class MainUITests
 		Assert.Equal(2, UserRecord.inventoryRecord.wallSkillLv);
 		Assert.Equal(700, UserRecord.wealthRecord.meet);
 		Assert.Contains("wall: HP 1000/1100", host.Run("show"));
+		UserRecord.inventoryRecord.wallSkillLv = 84;
+		UserRecord.huntingRecord.maxStageLv = 50;
+		UserRecord.wealthRecord.meet = 1000000000;
+		host.Run("row 2");
+		Assert.Equal("wall/wall_10", Play.Objects.wall.wallTexture.mainTexture.name);
 	}
 
 	[Fact]
