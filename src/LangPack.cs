@@ -97,9 +97,9 @@ public static class LangPack {
 		for(int i=0; i<UIRoot.list.Count; ++i) {
 			LangPackUI[] langUIs = UIRoot.list[i].transform.GetComponentsInChildren<LangPackUI>(true);
 			for(int j=0; j<langUIs.Length; ++j) {
-				// Inactive LangPackUIs are updated directly. Active ones are left to the broadcast
-				// above.
-				if(!langUIs[j].gameObject.activeSelf)
+				// LangPackUIs the broadcast above can't reach (inactive in the hierarchy) are updated
+				// directly.
+				if(!langUIs[j].gameObject.activeInHierarchy)
 					langUIs[j].OnChangeLang();
 			}
 		}
@@ -119,7 +119,7 @@ public static class LangPack {
 		for(int i=0; i<UIRoot.list.Count; ++i) {
 			LangPackUI[] langUIs = UIRoot.list[i].transform.GetComponentsInChildren<LangPackUI>(true);
 			for(int j=0; j<langUIs.Length; ++j) {
-				if(!langUIs[j].gameObject.activeSelf)
+				if(!langUIs[j].gameObject.activeInHierarchy)
 					langUIs[j].OnChangeLang();
 			}
 		}
@@ -183,6 +183,7 @@ public static class LangPack {
 		if(!isLoadTable)
 			LoadFont();
 		
+		mLanguage = language;
 		// Cleared before reloading. With duplicate keys, the first row wins.
 		mDictionary.Clear();
 		
@@ -206,7 +207,7 @@ public static class LangPack {
 			// 만일 인덱스 키워드 ID 값이면
 			if(_Header[(int)i] == "Key") {
 				keyValue = inputData[(int)i];
-			} else if(_Header[(int)i] == langType.ToString().ToUpper()) {
+			} else if(_Header[(int)i] == mLanguage.ToUpper()) {
 				langValue = inputData[(int)i];
 				// Turns a literal backslash-n from the file into a newline.
 				langValue = langValue.Replace(@"\n", "\n");

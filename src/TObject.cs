@@ -39,7 +39,7 @@ public class TObject : UnityEngine.MonoBehaviour {
             if (mCachedCollider2D == null && modelTransform != null) {
                 mCachedCollider2D = modelTransform.GetComponent<UnityEngine.Collider2D>();
                 if (mCachedCollider2D == null) {
-                    mCachedCollider2D = modelTransform.gameObject.AddComponent<UnityEngine.Collider2D>();
+                    mCachedCollider2D = modelTransform.gameObject.AddComponent<UnityEngine.BoxCollider2D>();
                 }
             }
 

@@ -125,7 +125,7 @@ public class UnitHPGauge : MonoBehaviour
 						sliderMeshs [i].material.color = c;
 					}
 
-					if (bossMarkObj.activeSelf) {
+					if (bossMarkObj != null && bossMarkObj.activeSelf) {
 						Color c = bossMark.material.color;
 						c.a = m_alpha;
 						bossMark.material.color = c;
@@ -154,7 +154,7 @@ public class UnitHPGauge : MonoBehaviour
 						sliderMeshs [i].material.color = c;
 					}
 
-					if (bossMarkObj.activeSelf) {
+					if (bossMarkObj != null && bossMarkObj.activeSelf) {
 						Color c = bossMark.material.color;
 						c.a = m_alpha;
 						bossMark.material.color = c;
