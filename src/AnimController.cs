@@ -286,7 +286,10 @@ public class AnimController : MonoBehaviour {
         
         if( m_isStart == true )
         {
-            _CheckMultiInput();
+            if( Application.isEditor )
+                _CheckInput_UnityEditor();
+            else
+                _CheckMultiInput();
             
             _ComputeInput();
             

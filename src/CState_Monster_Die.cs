@@ -106,7 +106,7 @@ public class CState_Monster_Die : CState_Monster_base
 
                     (obj as WealthEffect).StartWealthEffect((int)ownerMonster.gold, 1);
 
-                    effectStep = 1;
+                    effectStep = 2;
                 }
                 else if (ownerMonster.godStone > 0)
                 {
@@ -115,7 +115,7 @@ public class CState_Monster_Die : CState_Monster_base
 
                     (obj as WealthEffect).StartWealthEffect((int)ownerMonster.godStone, 2);
 
-                    effectStep = 1;
+                    effectStep = 3;
                 }
                 else
                 {

@@ -851,9 +851,9 @@ public class MonsterObject : TObject {
 
     private void _Shake() {
         if (m_isShake) {
-            // Uses world position although the result is written to the model's local position;
-            // each offset is held within 0.03 times model scale of defaultPosition.
-            Vector3 defPos = this.transform.position;
+            // Each offset of the model's local position is held within 0.03 times model scale of
+            // defaultPosition.
+            Vector3 defPos = modelTransform.localPosition;
             if (m_shakeDuration > 0) {
                 float amountX = Random.Range(shakeAmount, -shakeAmount);
                 float amountY = Random.Range(shakeAmount, -shakeAmount);

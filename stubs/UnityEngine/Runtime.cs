@@ -111,6 +111,8 @@ namespace UnityEngine
 		/// <summary>The platform the game believes it runs on; the host sets it.</summary>
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
+		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor; } }
+
 		/// <summary>The data folder: PlayerPrefs and the stand-ins' files live here; the host sets it.</summary>
 		public static string persistentDataPath
 		{
