@@ -59,15 +59,13 @@ public class Aes
 
 		var aesAlg = NewRijndaelManaged();
 		var encryptor = aesAlg.CreateEncryptor();
-		var decryptBytes = textToEncrypt;
-		var encryptBytes = encryptor.TransformFinalBlock (decryptBytes, 0, decryptBytes.Length);
+		var encryptBytes = encryptor.TransformFinalBlock (textToEncrypt, 0, textToEncrypt.Length);
 		
 		using (var ms = new MemoryStream()) 
 		{
 			using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write)) 
 			{
-				byte[] plainTextBytes = textToEncrypt;
-				cs.Write(plainTextBytes, 0, plainTextBytes.Length);
+				cs.Write(textToEncrypt, 0, textToEncrypt.Length);
 			}
 		}
 

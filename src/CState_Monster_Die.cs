@@ -282,8 +282,6 @@ public class CState_Monster_Die : CState_Monster_base
         // values.
         nextStateID = (FSM_STATE)FSMMsg.mInputID;
 
-        FSM_INPUT eFSMInputID = FSMMsg.mInputID;
-
         // The die state accepts no transition until its step reaches the end.
         if (stateStepID == STATE_STEP.STATE_STEP_END)
         {

@@ -30,8 +30,7 @@ public class CState_Monster_Idle : CState_Monster_base
                 {
                     if (isEnd == false)
                     {
-                        TrackEntry entry = null;
-                        entry = ownerMonster.PlayAnimtion("idle_end");
+                        TrackEntry entry = ownerMonster.PlayAnimtion("idle_end");
                         if (entry != null)
                         {
                             isEnd = true;
@@ -55,8 +54,7 @@ public class CState_Monster_Idle : CState_Monster_base
             {
                 if (isEnd == false)
                 {
-                    TrackEntry entry = null;
-                    entry = ownerMonster.PlayAnimtion("idle_end");
+                    TrackEntry entry = ownerMonster.PlayAnimtion("idle_end");
                     if (entry != null)
                     {
                         isEnd = true;
@@ -149,7 +147,6 @@ public class CState_Monster_Idle : CState_Monster_base
     public override bool Transition(CFSMMsg FSMMsg, out FSM_STATE nextStateID)
     {
         nextStateID = (FSM_STATE)FSMMsg.mInputID;
-        FSM_INPUT eFSMInputID = FSMMsg.mInputID;
 
         // Entering idle is refused when the monster has no idle animation.
         if(nextStateID == FSM_STATE.FSM_STATE_ID_IDLE && ownerMonster.AvailableAnimtionName("idle") == false)

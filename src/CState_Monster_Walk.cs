@@ -37,7 +37,6 @@ public class CState_Monster_Walk : CState_Monster_base
     public override bool Transition(CFSMMsg FSMMsg, out FSM_STATE nextStateID)
     {
         nextStateID = (FSM_STATE)FSMMsg.mInputID;
-        FSM_INPUT eFSMInputID = FSMMsg.mInputID;
 
         if (nextStateID == FSM_STATE.FSM_STATE_ID_IDLE && ownerMonster.AvailableAnimtionName("idle") == false)
         {

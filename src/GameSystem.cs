@@ -134,8 +134,6 @@ public class GameSystem : SA.Common.Pattern.Singleton<GameSystem>
 
 		StageManager.Instance.StopStage ();
 
-        int beforeStageLv = UserRecord.huntingRecord.stageLv;
-
 		if (UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED
             && UserRecord.huntingRecord.stageLv == UserRecord.huntingRecord.maxStageLv)
 		{			

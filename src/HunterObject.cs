@@ -114,15 +114,14 @@ public class HunterObject : TObject
         foreach (var obj in mModels)
         {
             SkeletonAnimation ani = obj.Value;
-            var record = (hunterType == HunterType.hunter) ? UserRecord.hunterRecord : UserRecord.jeffRecord;
-            ani.skeleton.SetSkin(record.GetEquipArmor().skin);
-            if (obj.Key == record.GetEquipWeapon().model)
+            ani.skeleton.SetSkin(hunterRecord.GetEquipArmor().skin);
+            if (obj.Key == hunterRecord.GetEquipWeapon().model)
             {
-                ani.skeleton.SetAttachment("weapon", record.GetEquipWeapon().weaponName);
+                ani.skeleton.SetAttachment("weapon", hunterRecord.GetEquipWeapon().weaponName);
             }
             // Unequipped models are hidden by scaling them to zero, not by deactivating them, so
             // all of them keep animating in sync.
-            ani.transform.localScale = (obj.Key == record.GetEquipWeapon().model) ? Vector3.one : Vector3.zero;
+            ani.transform.localScale = (obj.Key == hunterRecord.GetEquipWeapon().model) ? Vector3.one : Vector3.zero;
         }
 
     }

@@ -657,7 +657,7 @@ public class MonsterObject : TObject {
         this.hp -= damage;
 
         // Only starts if no damage effect is showing, so rapid hits do not extend it.
-        DamageEffect(0.2f); ;
+        DamageEffect(0.2f);
 
         EffectObject wealthEffect = EffectObjectPool.Instance.ShowObject(EffectType.wealthEffect, null);
         Vector3 effectPos = isBoss ? hitPosition : headPosition();

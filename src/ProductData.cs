@@ -231,8 +231,7 @@ public class ProductData : HADataBase
 			if (lv == null || (lv.Length < 2 && !lv [0].Contains (","))) {
 				lv = new string[]{ string.Format("1,{0}",buyCount)};
 			}
-			string[] split = null;
-			split = lockoff.Split (new char[]{ '/' });
+			string[] split = lockoff.Split (new char[]{ '/' });
 			// When the group counts differ, no ranges are kept and every level stays unlocked.
 			if (lv.Length == split.Length) {
 				for (int i = 0; i < split.Length; i++) {

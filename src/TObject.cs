@@ -161,17 +161,11 @@ public class TObject : UnityEngine.MonoBehaviour {
     /// Track 0 only; SetAnimation replaces the current animation.
     /// </summary>
     public virtual TrackEntry PlayAnimtion(string animationName, bool loop = false) {
-        TrackEntry ret = null;
-        ret = modelSkeleton.state.SetAnimation(0, animationName, loop);
-
-        return ret;
+        return modelSkeleton.state.SetAnimation(0, animationName, loop);
     }
 
     public virtual TrackEntry PlayAnimtionQued(string animationName, bool loop = false, int delayTime = 0) {
-        TrackEntry ret = null;
         // Queued after the current track 0 entry, with delayTime as the delay.
-        ret = modelSkeleton.state.AddAnimation(0, animationName, loop, delayTime);
-
-        return ret;
+        return modelSkeleton.state.AddAnimation(0, animationName, loop, delayTime);
     }
 }

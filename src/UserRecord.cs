@@ -51,14 +51,12 @@ public class UserRecord
 		{
             // Each level above 1 adds 10% of base attack, rounded. With base 100 at level 5: 100 +
             // round(100*0.1*4) = 140. Level 1 returns the base unchanged.
-            int val = hunterData.attack + Mathf.RoundToInt(hunterData.attack * 0.1f * (attackLv-1));             
-            return val;
+            return hunterData.attack + Mathf.RoundToInt(hunterData.attack * 0.1f * (attackLv-1));
 		}
 
         public int GetAttackSpeed()
 		{
-			int val = hunterData.attackSpeed + (specialLv - 1);            
-			return val;
+			return hunterData.attackSpeed + (specialLv - 1);
 		}
 
         public float GetAttackDelayTime()
@@ -70,34 +68,29 @@ public class UserRecord
 
 		public int GetHealth()
 		{
-            int val = hunterData.hitPoint + Mathf.RoundToInt(hunterData.hitPoint * 0.1f * (healthLv-1));                               
-            return val;
+            return hunterData.hitPoint + Mathf.RoundToInt(hunterData.hitPoint * 0.1f * (healthLv-1));
 		}
 
 		public int GetTotalHealth()
 		{
 			// Same as GetHealth plus the equipped armor's hitPoint. equipArmor must be a key of
 			// ArmorTable.armorList.
-			int val = hunterData.hitPoint + Mathf.RoundToInt(hunterData.hitPoint * 0.1f * (healthLv-1)) + GetEquipArmor().hitPoint;
-			return val;
+			return hunterData.hitPoint + Mathf.RoundToInt(hunterData.hitPoint * 0.1f * (healthLv-1)) + GetEquipArmor().hitPoint;
 		}
 
 		public int GetRecovery()
 		{
-			int val = hunterData.recovery + (recoveryLv - 1);
-			return val;
+			return hunterData.recovery + (recoveryLv - 1);
 		}
 
 		public int GetTotalRecovery()
 		{
-			int val = hunterData.recovery + (recoveryLv - 1) + GetEquipArmor().recovery;
-			return val;
+			return hunterData.recovery + (recoveryLv - 1) + GetEquipArmor().recovery;
 		}
 
 		public int GetLucky()
 		{
-			int val = hunterData.lucky + (specialLv - 1);
-			return val;
+			return hunterData.lucky + (specialLv - 1);
 		}
 
 		public bool CheckLucky()
