@@ -205,10 +205,10 @@ public static class LangPack {
 		for(int i=0; i<_Header.Length; ++i) 
 		{
 			// 만일 인덱스 키워드 ID 값이면
-			if(_Header[(int)i] == "Key") {
-				keyValue = inputData[(int)i];
-			} else if(_Header[(int)i] == mLanguage.ToUpper()) {
-				langValue = inputData[(int)i];
+			if(_Header[i] == "Key") {
+				keyValue = inputData[i];
+			} else if(_Header[i] == mLanguage.ToUpper()) {
+				langValue = inputData[i];
 				// Turns a literal backslash-n from the file into a newline.
 				langValue = langValue.Replace(@"\n", "\n");
 			}

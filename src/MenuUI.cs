@@ -94,7 +94,7 @@ public class MenuUI : baseUI {
 			float value = m_showAnimTimer / m_showAnimTime;
 			value = (value <= 1.0f) ? value : 1.0f;
 			
-			boxArea.localScale = Vector3.one * Easing.EaseInOut((double)value, EasingType.Cubic);
+			boxArea.localScale = Vector3.one * Easing.EaseInOut(value, EasingType.Cubic);
 			backGround.alpha = 0.7f * value;
 	
 			// The interstitial appears once, after the first full open animation, and only if a
@@ -119,7 +119,7 @@ public class MenuUI : baseUI {
 			
 			value = (value <= 1.0f) ? value : 1.0f;
 			
-			boxArea.localScale = Vector3.one * Easing.EaseInOut((double)(1.0f-value), EasingType.Cubic);
+			boxArea.localScale = Vector3.one * Easing.EaseInOut(1.0f-value, EasingType.Cubic);
 			backGround.alpha = 0.7f * (1.0f - value);
 			
 			// The menu is hidden at 80% of the close animation, before the scale reaches zero.

@@ -342,7 +342,7 @@ public class MonsterObject : TObject {
             if (hpGauge == null) {
                 GameObject prefab = ResourcesManager.LoadAsset<GameObject>("UI/HPGauge");
                 if (prefab) {
-                    GameObject gauge = (GameObject)Instantiate(prefab);
+                    GameObject gauge = Instantiate(prefab);
                     gauge.transform.parent = cachedTransform;
                     // Gauge height is taken from the model's collider top plus 0.1.
                     gauge.transform.localPosition = new Vector3(0, modelTransform.GetComponent<Collider2D>().bounds.max.y + 0.1f, 0);
@@ -770,9 +770,9 @@ public class MonsterObject : TObject {
         isRunAway = false;
 
         // Drops are worked out before the multiplier; godStone is never multiplied.
-        bool lucky = (bool)UserRecord.hunterRecord.CheckLucky();
-        meet = (long)GetDropMeet();
-        gold = (long)GetDropGold();
+        bool lucky = UserRecord.hunterRecord.CheckLucky();
+        meet = GetDropMeet();
+        gold = GetDropGold();
         godStone = GetDropGodStone();
 
         // Booster purchase and lucky each add one, so both together triple meat and gold.

@@ -74,9 +74,9 @@ public class ProductData : HADataBase
 	public long GetPriceMeet (int level)
 	{
 		if (level > 50) {
-			return (long)((long)priceMeet * Mathf.Pow (1.05f, 49) * Mathf.Pow (1.02f, level - 50));
+			return (long)(priceMeet * Mathf.Pow (1.05f, 49) * Mathf.Pow (1.02f, level - 50));
 		} else {
-			return (long)((long)priceMeet * Mathf.Pow (1.05f, (level - 1)));
+			return (long)(priceMeet * Mathf.Pow (1.05f, (level - 1)));
 		}
 
 	}
@@ -89,9 +89,9 @@ public class ProductData : HADataBase
 	public long GetPriceGold (int level)
 	{
 		if (level > 50) {
-			return (long)((long)priceGold * Mathf.Pow (1.05f, 49) * Mathf.Pow (1.02f, level - 50));
+			return (long)(priceGold * Mathf.Pow (1.05f, 49) * Mathf.Pow (1.02f, level - 50));
 		} else {
-			return (long)((long)priceGold * Mathf.Pow (1.05f, (level - 1)));
+			return (long)(priceGold * Mathf.Pow (1.05f, (level - 1)));
 		}
 	}
 
@@ -103,9 +103,9 @@ public class ProductData : HADataBase
 	public long GetPriceGodStone (int level)
 	{
 		if (level > 50) {
-			return (long)((long)priceGodStone * Mathf.Pow (1.05f, 49) * Mathf.Pow (1.02f, level - 50));
+			return (long)(priceGodStone * Mathf.Pow (1.05f, 49) * Mathf.Pow (1.02f, level - 50));
 		} else {
-			return (long)((long)priceGodStone * Mathf.Pow (1.05f, (level - 1)));
+			return (long)(priceGodStone * Mathf.Pow (1.05f, (level - 1)));
 		}
 	}
 

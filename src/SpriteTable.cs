@@ -70,7 +70,7 @@ public class SpriteTable : MonoBehaviour {
 			spriteItemArray[i].Init();
 			
 			if(spriteItemArray[i].Type == SpriteTableItem.ItemType.Icon){
-				spriteIconItemArray.Add((SpriteTableItem) spriteItemArray[i]);
+				spriteIconItemArray.Add(spriteItemArray[i]);
 			}
 		}
 		defaultLocalPosition = transform.localPosition;

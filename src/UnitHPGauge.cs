@@ -92,7 +92,7 @@ public class UnitHPGauge : MonoBehaviour
 	public void HideGauge()
 	{
 		if (bossMarkObj != null) {
-			bossMarkObj.gameObject.SetActive (false);
+			bossMarkObj.SetActive (false);
 		}
 
 		m_isShow = false;

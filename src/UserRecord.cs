@@ -162,7 +162,7 @@ public class UserRecord
 			{
 				// Worked example: all four levels at 1 sum to 4, and 4/2000*2003 = 4.006, which
 				// rounds to 4, minus 3 gives 1. A sum of 8 gives 8.012, then 8, then 5.
-				return Mathf.RoundToInt((float)(attackLv + healthLv + recoveryLv + specialLv)/2000f*2003f)-3;
+				return Mathf.RoundToInt((attackLv + healthLv + recoveryLv + specialLv)/2000f*2003f)-3;
 			}
 		}
 		#endregion

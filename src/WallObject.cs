@@ -39,7 +39,7 @@ public class WallObject : MonoBehaviour {
 
 	public long GetFullHP ()
 	{
-		return (long)(1000 + 100 * (UserRecord.inventoryRecord.wallSkillLv - 1));
+		return 1000 + 100 * (UserRecord.inventoryRecord.wallSkillLv - 1);
 	}
 
 	public double GetRecovery ()
