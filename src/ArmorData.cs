@@ -91,9 +91,8 @@ public class ArmorData : HADataBase {
 		armorID = data.GetInt("id");
 		mIndex = armorID;
 		
-		// One slot per language before OutOfIndex. Adding a language to LangType needs this size
-		// raised too.
-		m_name = new string[(int)6];
+		// One slot per language before OutOfIndex.
+		m_name = new string[(int)LangPack.LangType.OutOfIndex];
 		foreach(LangPack.LangType item in System.Enum.GetValues(typeof(LangPack.LangType))) {
 			if(item == LangPack.LangType.OutOfIndex)
 				continue;

@@ -51,7 +51,7 @@ public class CState_Monster_Die : CState_Monster_base
             messageUI.AddMessage(MessageUI.MessageType.Hunter,LangPack.Get(string.Format("huter_boss_message_{0}", Util.Rand(1,6))));
 
             if (Pattern.Singleton<UM_GameServiceManager>.Instance.ConnectionSate == UM_ConnectionState.CONNECTED)
-                Pattern.Singleton<UM_GameServiceManager>.Instance.IncrementAchievement(ownerMonster.monsterData.m_name[1].ToLower(), 100f);
+                Pattern.Singleton<UM_GameServiceManager>.Instance.IncrementAchievement(ownerMonster.monsterData.m_name[(int)LangPack.LangType.ENG].ToLower(), 100f);
         }
 
         // There is one visual drop per 30 gold or meat and one per 10 stones, rounded up. For

@@ -66,8 +66,8 @@ public class HunterData : HADataBase {
 		hunterID = data.GetInt("id");
 		mIndex = hunterID;
 		
-		// Sized for the six languages before OutOfIndex. It must grow with LangType.
-		m_name = new string[(int)6];
+		// One slot per language before OutOfIndex.
+		m_name = new string[(int)LangPack.LangType.OutOfIndex];
 		foreach(LangPack.LangType item in System.Enum.GetValues(typeof(LangPack.LangType))) {
 			if(item == LangPack.LangType.OutOfIndex)
 				continue;

@@ -118,9 +118,8 @@ public class MonsterData : HADataBase
 		}
 
 		// 이름
-		this.m_name = new string[6];
-		// There are six slots, so every language except OutOfIndex must cast below 6. Keys are
-		// "name_" plus the lower-case language name.
+		this.m_name = new string[(int)LangPack.LangType.OutOfIndex];
+		// Keys are "name_" plus the lower-case language name.
 		foreach (LangPack.LangType type in Enum.GetValues (typeof(LangPack.LangType))) {
 			if (type == LangPack.LangType.OutOfIndex) {
 				continue;

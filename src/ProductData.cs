@@ -182,7 +182,7 @@ public class ProductData : HADataBase
 		// The index is the enum position, so reordering ProductID changes every product's index.
 		mIndex = (int)productID;
 		// 이름
-		m_name = new string[6];
+		m_name = new string[(int)LangPack.LangType.OutOfIndex];
 		foreach (LangPack.LangType type in Enum.GetValues (typeof(LangPack.LangType))) {
 			if (type == LangPack.LangType.OutOfIndex) {
 				continue;
@@ -193,7 +193,7 @@ public class ProductData : HADataBase
 			this.m_name [(int)type] = data.GetString (strField.ToString ());
 		}
 
-		mDesc = new string[6];
+		mDesc = new string[(int)LangPack.LangType.OutOfIndex];
 		foreach (LangPack.LangType type in Enum.GetValues (typeof(LangPack.LangType))) {
 			if (type == LangPack.LangType.OutOfIndex) {
 				continue;

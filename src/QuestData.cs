@@ -64,7 +64,7 @@ public class QuestData : HADataBase
 		// The quest id doubles as the base index.
 		mIndex = questID;
 		// 이름
-		m_name = new string[6];
+		m_name = new string[(int)LangPack.LangType.OutOfIndex];
 		foreach (LangPack.LangType type in Enum.GetValues (typeof(LangPack.LangType))) {
 			if (type == LangPack.LangType.OutOfIndex) {
 				continue;

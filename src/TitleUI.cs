@@ -85,7 +85,7 @@ public class TitleUI : baseUI
 		{
 			if(monsterInfo.isBoss && UserRecord.huntingRecord.GetHuntingCount(monsterInfo.monsterID) > 0)
 			{
-				Singleton<UM_GameServiceManager>.Instance.IncrementAchievement(monsterInfo.m_name[1].ToLower(), 100);
+				Singleton<UM_GameServiceManager>.Instance.IncrementAchievement(monsterInfo.m_name[(int)LangPack.LangType.ENG].ToLower(), 100);
 			}
 		}
 	}

@@ -95,9 +95,7 @@ public class WeaponData : HADataBase
     weaponID = data.GetInt("id");
     // Set after base.SetData, so mIndex ends up equal to the weapon ID.
     mIndex = weaponID;
-    // Every LangType other than OutOfIndex must have an integer value below 6, or the store below
-    // throws; slots with no matching enum value stay null.
-    m_name = new string[6];
+    m_name = new string[(int)LangPack.LangType.OutOfIndex];
     foreach( LangPack.LangType _type in Enum.GetValues(typeof(LangPack.LangType))) {
       if(_type == LangPack.LangType.OutOfIndex) continue;
       System.Text.StringBuilder sb = new System.Text.StringBuilder();
