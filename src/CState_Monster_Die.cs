@@ -40,7 +40,7 @@ public class CState_Monster_Die : CState_Monster_base
         // A boss death runs 6 seconds and a normal death 0.6 seconds. The popup check below fires
         // 2 seconds before the end, so a boss has about 4 seconds of drops first.
         mStateTime = ownerMonster.isBoss ? 6f : 0.6f;
-        float dropItemTimzone = ownerMonster.isBoss ? 3f : 0.6f;
+        float dropItemTimeZone = ownerMonster.isBoss ? 3f : 0.6f;
 
         isEnd = false;
         isShowPopupCheck = false;
@@ -62,7 +62,7 @@ public class CState_Monster_Die : CState_Monster_base
 
         // The drop window is spread over all pops and clamped to 0.04–1 seconds each. If all
         // counts are zero the division yields infinity and the clamp gives 1.
-        fixdropItemDelayTime = Mathf.Clamp(dropItemTimzone / (dropGoldCount + dropMeetCount + dropGodStoneCount), 0.04f, 1f);
+        fixdropItemDelayTime = Mathf.Clamp(dropItemTimeZone / (dropGoldCount + dropMeetCount + dropGodStoneCount), 0.04f, 1f);
         // Each delay is jittered by ±40% of the fixed delay so the pops don't land at a steady
         // rhythm.
         dropItemDelayTime = Util.RandFloat(fixdropItemDelayTime - fixdropItemDelayTime*0.4f, fixdropItemDelayTime + fixdropItemDelayTime * 0.4f);

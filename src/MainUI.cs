@@ -239,7 +239,7 @@ public class MainUI : baseUI {
 	/// the equipped item's Index % 100 on the equip tabs and 0 on the others; it is 0 when nothing
 	/// matches.
 	/// </summary>
-	List<HADataBase> _GetListItme(out int index) {
+	List<HADataBase> _GetListItem(out int index) {
 		List<HADataBase> list = new List<HADataBase> ();
 		index = 0;
 		switch (mState) {
@@ -339,7 +339,7 @@ public class MainUI : baseUI {
 	}
 	void _UpdateScrollView () {
 		int index;
-		List<HADataBase> list = _GetListItme (out index);
+		List<HADataBase> list = _GetListItem (out index);
 		// Scrolls to one row before the equipped item, clamped at 0. Example: equipped index 3
 		// gives 2.
 		gridUI.UpdateList(list, Mathf.Max(index-1, 0));
@@ -396,7 +396,7 @@ public class MainUI : baseUI {
 		userInfoUI.UpdateUI (UserInfoUI.UserInfoType.All);
 		beer.SetActive(UM_InAppPurchaseManager.Client.IsProductPurchased(ProductData.ProductID.inapp_buster.ToString()));
 		int index;
-		gridUI.UpdateData(_GetListItme (out index));
+		gridUI.UpdateData(_GetListItem (out index));
 	}
 	#endregion
 	public void OnClickFree() {
@@ -452,7 +452,7 @@ public class MainUI : baseUI {
 				remainADTimeText.gameObject.SetActive (true);
 				freeBtn.skeleton.SetSkin ("free_off");
 				freeBtn.GetComponent<BoxCollider2D> ().enabled = false;
-				_UpdateUpdateReaminTimeText ();
+				_UpdateRemainTimeText ();
 			}
 		}
 		else {
@@ -461,14 +461,14 @@ public class MainUI : baseUI {
 				freeBtn.skeleton.SetSkin ("free");
 				freeBtn.GetComponent<BoxCollider2D> ().enabled = true;
 			} else {
-				_UpdateUpdateReaminTimeText ();
+				_UpdateRemainTimeText ();
 			}
 		}
 	}
 	/// <summary>
 	/// Formats as mm : ss. Example: 125000 ms gives 02 : 05.
 	/// </summary>
-	void _UpdateUpdateReaminTimeText() {
+	void _UpdateRemainTimeText() {
 		int minute = (int)(remainADTime / 1000 / 60);
 		int second = (int)((remainADTime - minute * 60L * 1000L) / 1000);
 		remainADTimeText.text = string.Format("{0:d2} : {1:d2}", minute, second);

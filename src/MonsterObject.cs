@@ -795,12 +795,12 @@ public class MonsterObject : TObject {
         gold *= factor;
 
         if (isCritical || lucky) {
-            EffectObject lcuckyObj = EffectObjectPool.Instance.ShowObject(EffectType.lucky, null, (isCritical && lucky) ? "double" : (isCritical ? "critical" : "lucky"));
+            EffectObject luckyObj = EffectObjectPool.Instance.ShowObject(EffectType.lucky, null, (isCritical && lucky) ? "double" : (isCritical ? "critical" : "lucky"));
             if (isBoss) {
-                lcuckyObj.cachedTransform.position = hitPosition;
+                luckyObj.cachedTransform.position = hitPosition;
             }
             else {
-                lcuckyObj.cachedTransform.position = body.transform.position;
+                luckyObj.cachedTransform.position = body.transform.position;
             }
         }
 

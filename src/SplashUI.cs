@@ -24,9 +24,9 @@ public class SplashUI : MonoBehaviour
 	public UIWidget	bg_1;
 	public UIWidget	bg_2;
 
-	private float	animationEndTIme = 0.5F;
+	private float	animationEndTime = 0.5F;
 
-	private float	animationTImer = 0F;
+	private float	animationTimer = 0F;
 	private UIWidget logo;
 	private animationStep mStep = animationStep.None;
 
@@ -64,11 +64,11 @@ public class SplashUI : MonoBehaviour
 	private void SetStep(animationStep step)
 	{
 		mStep = step;
-		animationTImer = 0F;
+		animationTimer = 0F;
 		switch (mStep) 
 		{
 		case animationStep.BG_1_Show:
-			animationEndTIme = 0.5F;
+			animationEndTime = 0.5F;
 			logo_1.alpha = 0F;
 			logo_2.alpha = 0F;
 
@@ -76,7 +76,7 @@ public class SplashUI : MonoBehaviour
 			bg_2.alpha = 0F;
 			break;
 		case animationStep.Logo_1_ShowAndHide:
-			animationEndTIme = 2F;
+			animationEndTime = 2F;
 			logo_1.alpha = 0F;
 			logo = logo_1;
 			bg_1.alpha = 1F;
@@ -104,8 +104,8 @@ public class SplashUI : MonoBehaviour
 		
 		if(isStart)
 		{
-			animationTImer += Time.deltaTime;
-			float v = Mathf.Min(animationTImer / animationEndTIme,1F);
+			animationTimer += Time.deltaTime;
+			float v = Mathf.Min(animationTimer / animationEndTime,1F);
 			switch (mStep) 
 			{
 			case animationStep.BG_1_Show:
@@ -122,7 +122,7 @@ public class SplashUI : MonoBehaviour
 				break;
 			}
 
-			if(animationTImer >= animationEndTIme)
+			if(animationTimer >= animationEndTime)
 			{
 				SetNextStep();
 			}
