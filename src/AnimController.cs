@@ -31,7 +31,7 @@ public class AnimController : MonoBehaviour {
 	
 	bool m_isStart = false;
 	
-	int m_layerMask;
+	int m_objectLayer;
 	
 	public Transform gamebg;
 	
@@ -88,8 +88,8 @@ public class AnimController : MonoBehaviour {
 		cachedAnimTransform.gameObject.SetActive(false);//초기화 시, 갠츠비움
 		m_animPosition = Vector3.zero;
 		
-		// Stores the layer index, not a mask. Raycast2D and BoxCast shift it into a bit mask.
-		m_layerMask = LayerMask.NameToLayer("Object");
+		// Raycast2D and BoxCast shift the layer index into a bit mask.
+		m_objectLayer = LayerMask.NameToLayer("Object");
 	}
 	
 	public void SetBackColor(Color color)
@@ -124,12 +124,12 @@ public class AnimController : MonoBehaviour {
 	public bool Raycast2D(Vector2 touchPosition, out RaycastHit2D hit)
 	{
 		Camera camera = ingameCamera.ScreenCamera;
-		int layer = 1 << m_layerMask;
+		int layerMask = 1 << m_objectLayer;
 		
 		if( camera != null )
 		{
 			Ray ray = camera.ScreenPointToRay(touchPosition);
-			hit = Physics2D.Raycast(ray.origin, ray.direction, 2.0f, layer);
+			hit = Physics2D.Raycast(ray.origin, ray.direction, 2.0f, layerMask);
 			if( hit.collider != null )
 				return true;
 		}
@@ -146,12 +146,12 @@ public class AnimController : MonoBehaviour {
 	public bool BoxCast(Vector2 touchPosition, out RaycastHit2D hit)
 	{
 		Camera camera = ingameCamera.ScreenCamera;
-		int layer = 1 << m_layerMask;
+		int layerMask = 1 << m_objectLayer;
 		
 		if( camera != null )
 		{
 			Ray ray = camera.ScreenPointToRay(touchPosition);
-			hit = Physics2D.BoxCast(ray.origin, new Vector2(0.7f, 0.7f), 0f, ray.direction, 10f, layer);
+			hit = Physics2D.BoxCast(ray.origin, new Vector2(0.7f, 0.7f), 0f, ray.direction, 10f, layerMask);
 			if( hit.collider != null )
 				return true;
 		}

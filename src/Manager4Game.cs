@@ -268,34 +268,34 @@ public class Manager4Game : Singleton<Manager4Game>{
 		if(result != null){
 			// Bundles are separated by '/' and fields by '|'. Entries with fewer than seven fields
 			// are dropped; a duplicate productID makes Add throw.
-			string[] tmpStr = result.Split('/');
+			string[] bundles = result.Split('/');
 			
-			for(int i = 0 ; i < tmpStr.Length ; i++){
-				string[] list = tmpStr[i].Split('|');
+			for(int i = 0 ; i < bundles.Length ; i++){
+				string[] fields = bundles[i].Split('|');
 				
-				if(list.Length > 6){
+				if(fields.Length > 6){
 					BundleInfo info = new BundleInfo();
 					
 					//상품 아이디
-					info.productID = list[0];
+					info.productID = fields[0];
 					
 					//타이틀
-					info.title = list[1];
+					info.title = fields[1];
 					
 					//설명
-					info.desc = list[2];
+					info.desc = fields[2];
 					
 					//지급 코인
-					info.credits = long.Parse(list[3]);
+					info.credits = long.Parse(fields[3]);
 					
 					//수수료 (최소)
-					info.axPrice = long.Parse(list[4]);
+					info.axPrice = long.Parse(fields[4]);
 					
 					//결제 가격
-					info.price = float.Parse(list[5], System.Globalization.CultureInfo.InvariantCulture);
+					info.price = float.Parse(fields[5], System.Globalization.CultureInfo.InvariantCulture);
 					
 					//결제 단위
-					info.currency = list[6];
+					info.currency = fields[6];
 					
 					bundleList.Add(info.productID, info);
 				}

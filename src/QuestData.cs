@@ -79,44 +79,44 @@ public class QuestData : HADataBase
 		if (data.Get ("target_id") != null) {
 			targetID = data.GetInt ("target_id");
 		}
-		string goal = data.GetString ("goal");
-		// A null string would throw at Split, so goal and the three reward keys must be present.
-		string[] arrGoal = goal.Split (new char[]{ '/' });
+		string text = data.GetString ("goal");
+		// A null string would throw at Split, so the goal and the three reward keys must be present.
+		string[] values = text.Split (new char[]{ '/' });
 		mGoal.Clear ();
 		// Splitting "" gives one empty entry that int.Parse would reject, so "" yields an empty
 		// list instead. "10/20/30" yields three entries in that order.
-		if (goal != string.Empty) {
-			for (int i = 0; i < arrGoal.Length; i++) {
+		if (text != string.Empty) {
+			for (int i = 0; i < values.Length; i++) {
 				mGoal.Add (new CSecureVar<int> ());
-				mGoal [i].Set (int.Parse (arrGoal [i]));
+				mGoal [i].Set (int.Parse (values [i]));
 			}
 		}
-		goal = data.GetString ("reward_meet");
-		arrGoal = goal.Split (new char[]{ '/' });
+		text = data.GetString ("reward_meet");
+		values = text.Split (new char[]{ '/' });
 		mRewardMeet.Clear ();
 		// The same empty-string guard and order rule apply to each reward list.
-		if (goal != string.Empty) {
-			for (int i = 0; i < arrGoal.Length; i++) {
+		if (text != string.Empty) {
+			for (int i = 0; i < values.Length; i++) {
 				mRewardMeet.Add (new CSecureVar<int> ());
-				mRewardMeet [i].Set (int.Parse (arrGoal [i]));
+				mRewardMeet [i].Set (int.Parse (values [i]));
 			}
 		}
-		goal = data.GetString ("reward_gold");
-		arrGoal = goal.Split (new char[]{ '/' });
+		text = data.GetString ("reward_gold");
+		values = text.Split (new char[]{ '/' });
 		mRewardGold.Clear ();
-		if (goal != string.Empty) {
-			for (int i = 0; i < arrGoal.Length; i++) {
+		if (text != string.Empty) {
+			for (int i = 0; i < values.Length; i++) {
 				mRewardGold.Add (new CSecureVar<int> ());
-				mRewardGold [i].Set (int.Parse (arrGoal [i]));
+				mRewardGold [i].Set (int.Parse (values [i]));
 			}
 		}
-		goal = data.GetString ("reward_godstone");
-		arrGoal = goal.Split (new char[]{ '/' });
+		text = data.GetString ("reward_godstone");
+		values = text.Split (new char[]{ '/' });
 		mRewardGodStone.Clear ();
-		if (goal != string.Empty) {
-			for (int i = 0; i < arrGoal.Length; i++) {
+		if (text != string.Empty) {
+			for (int i = 0; i < values.Length; i++) {
 				mRewardGodStone.Add (new CSecureVar<int> ());
-				mRewardGodStone [i].Set (int.Parse (arrGoal [i]));
+				mRewardGodStone [i].Set (int.Parse (values [i]));
 			}
 		}
 	}

@@ -139,18 +139,18 @@ public class SpriteTable : MonoBehaviour {
 			m_totalWidth = posX;
 		}
 		
-		float posY = 0f;
+		float offsetX = 0f;
 		switch (align) {
 		case Align.Right:
-			posY = lastItemWidth/2f;
-			this.transform.localPosition = new Vector3(posY * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
+			offsetX = lastItemWidth/2f;
+			this.transform.localPosition = new Vector3(offsetX * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
 			break;
 		case Align.Center:
 			this.transform.localPosition = new Vector3(m_totalWidth/2f * xScale + defaultLocalPosition.x, this.transform.localPosition.y, this.transform.localPosition.z);
 			break;
 		case Align.Left:
-			posY = (lastItem != null) ? lastItem.Width/2f : 0f;
-			this.transform.localPosition = new Vector3((m_totalWidth - posY) * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
+			offsetX = (lastItem != null) ? lastItem.Width/2f : 0f;
+			this.transform.localPosition = new Vector3((m_totalWidth - offsetX) * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
 			break;
 		default: break;
 		}
@@ -240,11 +240,11 @@ public class SpriteTable : MonoBehaviour {
 			m_totalWidth = posX;
 		}
 
-		float posY = 0f;
+		float offsetX = 0f;
 		switch (align) {
 		case Align.Right:
-			posY = lastItemWidth/2f;
-			this.transform.localPosition = new Vector3(posY * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
+			offsetX = lastItemWidth/2f;
+			this.transform.localPosition = new Vector3(offsetX * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
 			break;
 		case Align.Center:
 			this.transform.localPosition = new Vector3(m_totalWidth/2f * xScale + defaultLocalPosition.x, this.transform.localPosition.y, this.transform.localPosition.z);
@@ -252,8 +252,8 @@ public class SpriteTable : MonoBehaviour {
 		case Align.Left:
 			// Unlike ShowIcon, there is no null check here: Left alignment needs at least one item
 			// in the list.
-			posY = lastItem.Width/2f;
-			this.transform.localPosition = new Vector3((m_totalWidth - posY) * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
+			offsetX = lastItem.Width/2f;
+			this.transform.localPosition = new Vector3((m_totalWidth - offsetX) * xScale + defaultLocalPosition.x , this.transform.localPosition.y, this.transform.localPosition.z);
 			break;
 		default: break;
 		}

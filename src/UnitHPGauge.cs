@@ -7,10 +7,10 @@ public class UnitHPGauge : MonoBehaviour
 	private bool m_isActive = false;
 	private bool m_isShow = false;
 	private bool m_isShowAlphaAnimate = false;
-	private float m_isShowTime = 3F;
+	private float m_showTime = 3F;
 	private float m_alphaSpeed = 6F;
 	private float m_valueSpeed = 10F;
-	private float m_isShowTimer = 0F;
+	private float m_showTimer = 0F;
 	private float m_alpha = 0F;
 
 	private float m_prevSliderValue = 0F;
@@ -96,7 +96,7 @@ public class UnitHPGauge : MonoBehaviour
 		}
 
 		m_isShow = false;
-		m_isShowTimer = 0F;
+		m_showTimer = 0F;
 	}
 	
 	public void Hide()
@@ -108,7 +108,7 @@ public class UnitHPGauge : MonoBehaviour
 	{
 		if(m_isActive)
 		{
-			m_isShowTimer += Time.deltaTime;
+			m_showTimer += Time.deltaTime;
 			if(m_isShow)
 			{
 				if(m_alpha != 1F)
@@ -131,10 +131,10 @@ public class UnitHPGauge : MonoBehaviour
 						bossMark.material.color = c;
 					}
 				}
-				else if(!m_isBoss && m_isShowTimer > m_isShowTime)
+				else if(!m_isBoss && m_showTimer > m_showTime)
 				{
 					m_isShow = false;
-					m_isShowTimer = 0F;
+					m_showTimer = 0F;
 				}
 			}
 			else
@@ -160,9 +160,9 @@ public class UnitHPGauge : MonoBehaviour
 						bossMark.material.color = c;
 					}
 				}
-				else if(m_isShowTimer > m_isShowTime)
+				else if(m_showTimer > m_showTime)
 				{
-					m_isShowTimer = 0F;
+					m_showTimer = 0F;
 					Hide();
 				}
 			}

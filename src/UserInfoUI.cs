@@ -87,8 +87,8 @@ public class UserInfoUI : baseUI
 		Debug.Log("ShowBossTimeUI : " + UserRecord.huntingRecord.stageLv);
 	}
 
-	public void UpdateBossTime(int Time)
+	public void UpdateBossTime(int seconds)
 	{
-		bossTime.text = string.Format ("{0}", Time);
+		bossTime.text = string.Format ("{0}", seconds);
 	}
 }

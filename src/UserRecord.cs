@@ -1274,14 +1274,14 @@ public class UserRecord
         return stageLv <= inventoryRecord.weaponSkillLv;
     }
 
-	public static bool BuyItem(HunterRecord hunterData, int itemID)
+	public static bool BuyItem(HunterRecord record, int itemID)
 	{
 
-		if (hunterData.name == "Hunter")
+		if (record.name == "Hunter")
 		{
 			if (inventoryRecord.BuyItem_Hunter(itemID))
 			{
-				hunterData.EquipItem(itemID);
+				record.EquipItem(itemID);
 				return true;
 			}
 			else
@@ -1291,7 +1291,7 @@ public class UserRecord
 		{
 			if (inventoryRecord.BuyItem_Jeff(itemID))
 			{
-				hunterData.EquipItem(itemID);
+				record.EquipItem(itemID);
 				return true;
 			}
 			else
@@ -1299,31 +1299,31 @@ public class UserRecord
 		}
 	}
 
-	public static bool IsOwnedItem(HunterRecord hunterData, int itemID)
+	public static bool IsOwnedItem(HunterRecord record, int itemID)
 	{
-		if (hunterData.name == "Hunter")
+		if (record.name == "Hunter")
 			return inventoryRecord.isOwnedItem_Hunter(itemID);
 		else
 			return inventoryRecord.isOwnedItem_Jeff(itemID);
 
 	}
 
-	public static void UpgradeHunter(HunterRecord hunterData, ProductData.ProductID productID)
+	public static void UpgradeHunter(HunterRecord record, ProductData.ProductID productID)
 	{
 		switch (productID)
 		{
-		case ProductData.ProductID.upgrade_attack: 			hunterData.attackLevelUp();		break;
+		case ProductData.ProductID.upgrade_attack: 			record.attackLevelUp();		break;
 		// upgrade_attack_speed and upgrade_lucky both raise specialLv, so either product adds 1 to
 		// GetAttackSpeed and 1 to GetLucky.
-		case ProductData.ProductID.upgrade_attack_speed: 	hunterData.specialLevelUp();	break;
+		case ProductData.ProductID.upgrade_attack_speed: 	record.specialLevelUp();	break;
 		// Both gauges are refreshed whichever hero was upgraded, since total health is derived
 		// from healthLv.
-		case ProductData.ProductID.upgrade_hp: 				hunterData.healthLevelUp();
+		case ProductData.ProductID.upgrade_hp: 				record.healthLevelUp();
 			ObjectManager.Instance.player.UpdateHPGauge();
 			ObjectManager.Instance.npc.UpdateHPGauge();
 			break;
-		case ProductData.ProductID.upgrade_recovery_hp: 	hunterData.recoveryLevelUp();	break;
-		case ProductData.ProductID.upgrade_lucky: 			hunterData.specialLevelUp();	break;
+		case ProductData.ProductID.upgrade_recovery_hp: 	record.recoveryLevelUp();	break;
+		case ProductData.ProductID.upgrade_lucky: 			record.specialLevelUp();	break;
 		}
 	}
 
